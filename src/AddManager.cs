@@ -5,6 +5,7 @@ public partial class AddManager : MonoBehaviour
     public static AddManager myThis;
     public static string status;
     public static int myAmountOfAddCoin = 150;
+    public GameObject myPlusFiveText;
 
 
     void Awake()

@@ -9,6 +9,7 @@ public partial class BuyCharPanel : MonoBehaviour
     public Text myNameTxt;
     public Text myButtonTxt;
     public Image myButtonTikImg;
+    public GameObject[] myShopImages = new GameObject[5];
     public Slider myGhodratSlider;
     public Slider myGhodratBackSlider;
     public Slider mySoratSlider;

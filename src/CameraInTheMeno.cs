@@ -15,6 +15,8 @@ public partial class CameraInTheMeno : MonoBehaviour
     float myX;
 
     public float myOffsetX;
+    public GameObject myCamGO;
+    public Vector3 myCamPos;
 
     private void Awake()
     {

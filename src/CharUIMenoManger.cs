@@ -9,6 +9,7 @@ public partial class CharUIMenoManger : MonoBehaviour
 	public Transform myInfoButton;
 	public Transform myAchivmentButton;
 	public Transform myEftekharatButton;
+	public GameObject myTopPanel, myFrontPanel, myInfoPanel, myAchivmentPanel, myEftekharatPanel;
 
 	public Text myNameText;
 	public Image myTeamImage;

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 
 public partial class CheatUi : MonoBehaviour {
     public Text myCheatTimeText;
+    public GameObject myCheatPanel, myCheatInfinitText, myCheatWaitingText;
 
     private void Start()
     {

@@ -10,6 +10,7 @@ public partial class CreateDust : NetworkBehaviour
 	private ParticleSystem myExplodeParticleSystem;
 	private ParticleSystem myExplodePicesParticlePS;
 	public Material[] myBallsMat;
+	public GameObject myDustParticleGO, myExplodeParticleGO;
 	PlaySound myPS;
 	PushTheBall myPTB;
 	void Awake()

@@ -12,6 +12,7 @@ public partial class Daryaft : MonoBehaviour {
     public Text myDailyMainText;
     public Text myDailyButtonText;
     public Text myDailyHeaderText;
+    public GameObject myPanel, myDailyPanel;
 
     private string myMamnoonAzKharidetoonString = "·¼UkÄoi pH ·¼¹µ¶";
     private string myHadieString = "¾ÄkÀ";

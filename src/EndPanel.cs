@@ -15,6 +15,7 @@ public partial class EndPanel : MonoBehaviour
     public Text myBoronzText;
     public Text myNoghreText;
     public Text myTalaText;
+    public GameObject myEndPanelGO, myLevelUpPanel, myCoinGO, myAlmasGO, MySkipButton;
 
     int myAddMoney;
     int myAddXp;

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 public partial class Items : MonoBehaviour {
+    public GameObject myBuyTxt1, myentekhabTxt1, mytick0, mytick1;
 
 	void OnEnable () {
         if (MYGamerProperties.myThis.myDialogBuyed[1] == 0)

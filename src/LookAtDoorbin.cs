@@ -5,6 +5,7 @@ public partial class LookAtDoorbin : MonoBehaviour
 {
   private Transform myTrans;
   public Transform myCamTrans;
+  public Vector3 myAddRot;
   void Awake()
   {
     myTrans = GetComponent<Transform>();

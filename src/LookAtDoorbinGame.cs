@@ -8,6 +8,7 @@ public partial class LookAtDoorbinGame : MonoBehaviour
   public bool myName = false;
   public bool myGrandpa = false;
   public bool myGrandpaToRight;
+  public Vector3 myLeftSideScale, myRightSideScale;
   public LookAtDoorbinGame()
   {
     myLeftSideScale = new Vector3(1f, 1f, 1f);

@@ -24,6 +24,7 @@ public partial class MYBuyCoin : MonoBehaviour, IPointerClickHandler {
     public int myBazarIndex;
 
     public OfferTimer myOfferTimer;
+    public GameObject myTimerGO;
 
     void Start()
     {

@@ -15,6 +15,8 @@ public partial class MYCoinPanelManager : MonoBehaviour {
     public MYBuyCoin myAlmas1Offer;
     public MYBuyCoin myAlmas2Offer;
     public MYBuyCoin myAlmas3Offer;
+    public GameObject myCoinPanel, myAlmasPanel, myCoinOfferHeaderGo, myCoinOfferContainerGo;
+    public GameObject myAlmasOfferHeaderGo, myAlmasOfferContainerGo;
 
     void Awake()
     {

@@ -11,6 +11,7 @@ public partial class MatchMakerUI : NetworkBehaviour
 
     public MYNetworkLobbyManager myNLM;
     public NetworkDiscovery myNDBI;
+    public GameObject myStartGameLoadingPanel, myWelcomeToTutPanel;
 
     private void Awake()
     {

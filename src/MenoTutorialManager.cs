@@ -3,6 +3,8 @@ using UnityEngine;
 public partial class MenoTutorialManager : MonoBehaviour {
 
     public static MenoTutorialManager myThis;
+    public GameObject myMainMenoTutorial, myShopMenoTutorial, myNamardihaMenoTutorial, myBuyCharTutorial;
+    public GameObject myUpgradeCharTutorial, myBuyToopTutorial, myUpdateGheymat;
 
 	void Awake ()
     {

@@ -36,6 +36,7 @@ public partial class MySlotMathiManager : MonoBehaviour
     public Text myHoursText;
     public Text myMinetsText;
     public Text mySecondsText;
+    public GameObject mySlotPanel, myExitButton, myMohafezPanel, myInfoPanel;
 
     DateTime myInitTime;
     public Text myTimeLeftText;

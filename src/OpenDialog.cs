@@ -12,6 +12,7 @@ public partial class OpenDialog : MonoBehaviour
     public Animator myImage04Holder;
     public Animator myImage05Holder;
     public Animator myImage06Holder;
+    public GameObject myDialogPanell;
 
     public bool myOpen;
 

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 public partial class OpponentCharManager : MonoBehaviour
 {
     public static OpponentCharManager myThis;
+    public GameObject[] myOpponentIcons;
 
     MYNetworkLobbyManager myNLM;
     int myMxNumOfOpp;

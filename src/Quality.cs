@@ -4,6 +4,7 @@ using UnityEngine.UI;
 public partial class Quality : MonoBehaviour
 {
     int myFPS;
+    public GameObject[] MyHeavyGameObjects, MyLightGameObjects;
     // Use this for initialization
     void Awake()
     {

@@ -7,6 +7,7 @@ public partial class ShopPanelManager : MonoBehaviour {
     /// </summary>
     public static ShopPanelManager myThis;
     public Text[] myButtons;
+    public GameObject[] myPannels;
     public Color mySelectedColor;
     private bool myFirst = true;
     public Color myNormalColor;

@@ -17,6 +17,7 @@ public partial class TutElement : MonoBehaviour, IPointerClickHandler
     public bool myGoToUpdateMenoTutorial;
     public bool myUpdateButtonTutorial;
     public bool myToopButtonTutorial;
+    public GameObject myNextTutorialGO, myToopContent;
 
     /// <summary>
     /// Hides this hint, saves the progress key of the first set flag so the step is not shown

@@ -10,6 +10,10 @@ public partial class TutorialManager : MonoBehaviour
     /// </summary>
     public static TutorialManager myThis;
     public Text myWelcomeText;
+    public GameObject Darvaze1, Darvaze2, myBallGO, myCharGO, myOppGO, myMenoButton, myPowerButton;
+    public GameObject myHandImage01, myHandImage02_1, myHandImage02_2, myHandImage03;
+    public GameObject myHandtext02_1, myHandtext02_2, myHandtext03, myHandtext03_2, myHandtext04;
+    public GameObject[] myObjectsToHide00;
     /// <summary>
     /// Starts far from every step number so no WaitWhile below matches before the tutorial sets a
     /// real step.

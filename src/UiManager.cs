@@ -67,6 +67,12 @@ public partial class UiManager : MonoBehaviour
 
 	[Space]
 	public Text alrarenTakhteJamshidVoroodiTxt;
+	public GameObject myAboutPanel, myAlmasNadariPanel, myAskActivePanel, myAskToExitPanel, myAskToRatePanel, myBuyCoinAndDiamond;
+	public GameObject myCharCam, myCharacterInfoPanel, myChooseZaminPanel, myConnectPanel, myCustomizeBG, myCustomizePanel;
+	public GameObject myErrorConnectingPanel, myFirstPicturePanel, myGetCodePanel, myGetEmailPanel, myGetNamePanel, myGetSmsPanel;
+	public GameObject myGhodratihaPanel, myLocalMultiPlayerPanel, myMainMenoPanel, myMenoPanel, myMessagePanel, myMohafezPanel;
+	public GameObject myNewVersionExistPanel, myOnlineMultiPlayerPanel, myOptionPanel, myPickTeamPanel, myPoolNadariPanel;
+	public GameObject mySetNamePanel, mySpetialOfferTutPanel, mySubscribeButton, myTablighPanel, myUnSubscribeButton, myUnSubscribePanel;
 
 	public void MyShowAskPanel()
 	{

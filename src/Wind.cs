@@ -15,6 +15,7 @@ public partial class Wind : MonoBehaviour
     public Text myDebugWindText;
 
     public int myWindDir;
+    public Vector3 myGoalDirection, myWindDirection;
 
     float myWindForce = 6;
     // Use this for initialization

@@ -11,6 +11,7 @@ namespace VelmeRel
         static Alraren _instance;
         private Action<bool> OnUserStateFetched;
         public Markets Market;
+        public GameObject waitOverlay;
 
         public event Action<int> OnReward;
         public event Action<bool> OnUserStateChanged;

@@ -117,6 +117,8 @@ namespace UnityEngine
         }
 
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.isPrefab && !g.destroyed).ToList();
+        // Every object of the scene and of those kept across loads, active or not; prefabs aside.
+        public static IEnumerable<GameObject> AllObjects() => SceneObjects();
 
         internal static void Created(Component c)
         {

@@ -1,0 +1,11 @@
+namespace VelmeRel
+{
+    /// <summary>
+    /// Where the subscription is bought: the app store or the phone operator.
+    /// </summary>
+    public enum Markets
+    {
+        Bazaar,
+        Irancell
+    }
+}
