@@ -14,6 +14,9 @@ public partial class GoToPosition : NetworkBehaviour
     Transform myTrans;
     Transform myBall;
     MYCharacter2 myParentCharacter;
+    public GameObject myMovToPositionGO;
+    GameObject myBanana;
+    Vector3 myTargetPos;
 
     public bool myGoToBallPos;
     public bool myGoToWaitPos;

@@ -46,6 +46,10 @@ public partial class MYCharacter2 : NetworkBehaviour {
 
 	[SyncVar]//10
 	public int mySituation = 1;
+	public int NetworkmySituation {
+		get { return mySituation; }
+		set { SetSyncVar (value, ref mySituation, 1024); }
+	}
 
 	public ShowCharacterGame myShowCharacter;
 	public Animator myAnimator;
@@ -67,6 +71,11 @@ public partial class MYCharacter2 : NetworkBehaviour {
 	public AudioClip[] myAudioClips;
 
 	AudioSource myAS;
+
+	public GameObject myMagnet;
+	public GameObject myAbrImage;
+	public GameObject myDampaeeImage;
+	public GameObject myLobbyPayerGO;
 
 	private void Awake(){
 		myAS = GetComponent<AudioSource> ();
@@ -786,4 +795,11 @@ public partial class MYCharacter2 : NetworkBehaviour {
 			CmdMyWaitTurn (myRandomMovePosition);
 		}
 	}
+
+	//Called forms: on the host a Cmd or Rpc just runs.
+	public void CallCmdMyNotMyTurn() { CmdMyNotMyTurn (); }
+	public void CallCmdMyPlayVoice(int myClassVoice) { CmdMyPlayVoice (myClassVoice); }
+	public void CallCmdMyRestartGame() { CmdMyRestartGame (); }
+	public void CallRpcMyReadyTurn() { RpcMyReadyTurn (); }
+	public void CallRpcMyShowWinPanel(int MyWinner) { RpcMyShowWinPanel (MyWinner); }
 }

@@ -269,6 +269,18 @@ public partial class MYNetworkLobbyManager : NetworkLobbyManager
     }
 
     /// <summary>
+    /// Once MyHideMatch has unlisted the waiting room, the computer takes the second seat.
+    /// </summary>
+    public override void OnSetMatchAttribute(bool success, string extendedInfo)
+    {
+        base.OnSetMatchAttribute(success, extendedInfo);
+        if (success)
+        {
+            MyCheckReadyAndPlay();
+        }
+    }
+
+    /// <summary>
     /// Lowering minPlayers to 1 lets the lobby start with only the host, so the bot takes the
     /// second seat.
     /// </summary>
@@ -285,8 +297,39 @@ public partial class MYNetworkLobbyManager : NetworkLobbyManager
         myThis.StartHost();
     }
 
+    /// <summary>
+    /// With myGoToFakeGame set, the stopped online host is followed by a local one a second later.
+    /// </summary>
     public override void OnStopHost()
     {
+        if (myGoToFakeGame)
+        {
+            Invoke("MyStartLocalAfterHideOnline", 1f);
+        }
+    }
+
+    /// <summary>
+    /// Backs out of connecting: stops what MyGoToGame started (pending invokes, the local-host
+    /// coroutine, the host or the client, the matchmaker) and hides the loading panel. Refunds
+    /// stay with MyBackToMeno.
+    /// </summary>
+    public void MyCancelConnecting()
+    {
+        CancelInvoke();
+        StopAllCoroutines();
+        if (NetworkServer.active)
+        {
+            StopHost();
+        }
+        else if (NetworkClient.active)
+        {
+            StopClient();
+        }
+        StopMatchMaker();
+        if (MatchMakerUI.myThis != null)
+        {
+            MatchMakerUI.myThis.myStartGameLoadingPanel.SetActive(false);
+        }
     }
 
 

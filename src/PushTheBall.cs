@@ -32,6 +32,9 @@ public partial class PushTheBall : NetworkBehaviour
 	public float myMinDistanceForce = 0.5f;					//Agar farghe'm khaditeri kamtar az in bud hatto nazan
 	public bool myBallIsStop = true;                        //Aya Toop ist gerefte?!
 	public Color myHiddenMaterialColor;                     //Agar makhfi bood'n ye rangi ru bapto bede.
+    private GameObject myBall;
+    private GameObject myForceFromObject;
+    private Vector3 myForce;
 
 
 
@@ -602,4 +605,8 @@ public partial class PushTheBall : NetworkBehaviour
             }
         }
     }
+
+    public void CallRpcMyTurnChanged() { RpcMyTurnChanged(); }
+    public void CallRpcMyChangeBallSettings(bool my1Player) { RpcMyChangeBallSettings(my1Player); }
+    public void CallRpcMyChangeSize() { RpcMyChangeSize(); }
 }

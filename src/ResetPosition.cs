@@ -12,6 +12,7 @@ public partial class ResetPosition : NetworkBehaviour
     public bool myDestroyToop;
     public bool myBoundry;
     public bool myVisual;
+    GameObject myVisualGO;
 
     void Start()
     {
@@ -88,6 +89,9 @@ public partial class ResetPosition : NetworkBehaviour
             myHaveToop = false;
         }
     }
+
+    public void CallCmdMyResetBall() { CmdMyResetBall(); }
+
     void MyDisableVisual()
     {
         myVisualGO.SetActive(false);

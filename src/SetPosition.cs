@@ -5,6 +5,8 @@ public partial class SetPosition : NetworkBehaviour
 {
     public bool myIsBall;
     PlaySound myPS;
+    GameObject myParticleOut;
+    GameObject myParticleIn;
 
     void Awake()
     {
@@ -23,6 +25,8 @@ public partial class SetPosition : NetworkBehaviour
     {
         RpcMySetPosision(transform.position, transform.rotation.eulerAngles, false);
     }
+
+    public void CallCmdMySetPosision() { CmdMySetPosision(); }
 
 
     /// <summary>

@@ -12,6 +12,10 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     public bool myIsP1Turn;
     [SyncVar]
     public bool myIsAllowPlay;
+    [SyncVar]
+    public GameObject myPlayer1;
+    [SyncVar]
+    public GameObject myPlayer2;
     public float myTimeToEndMach = 600;
     public float myTimeToChangeTurn = 10;
     public float myTimeToChangeTurnAfterShoot = 5;
@@ -81,6 +85,14 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
 
     public Image myDialogImageLeft;
     public Image myDialogImageRight;
+
+    public GameObject myStartPanel;
+    public GameObject myGamePanel;
+    public GameObject myControlPanel;
+    public GameObject myDialogPanel;
+    public GameObject myCloudLeft;
+    public GameObject myCloudRight;
+    public GameObject myFakePlayer;
 
     public bool myUsedPowerThisTurn;
     private System.DateTime myLastTime;
@@ -340,6 +352,50 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     [ClientRpc]
     void RpcMyShowTimeUi()
     {
+    }
+
+    /// <summary>
+    /// Each character asks for its number once it is in the game: the first is player 1, the
+    /// second player 2, and any later one is told 3, which leaves the room. With both seats taken,
+    /// the match starts; the first turn is set up 2 s later, once the characters have shown up.
+    /// </summary>
+    [Command]
+    public void CmdMyGetPlayerNum(GameObject myPlayerGO)
+    {
+        if (myPlayer1 == null)
+        {
+            NetworkmyPlayer1 = myPlayerGO;
+        }
+        else if (myPlayer2 == null)
+        {
+            NetworkmyPlayer2 = myPlayerGO;
+        }
+        else
+        {
+            myPlayerGO.GetComponent<MYCharacter2>().RpcMyChangePlayerNum(3, myPlayer1);
+            return;
+        }
+        if (myPlayer1 == null || myPlayer2 == null)
+        {
+            return;
+        }
+        myPlayer1.GetComponent<MYCharacter2>().RpcMyChangePlayerNum(1, myPlayer2);
+        myPlayer2.GetComponent<MYCharacter2>().RpcMyChangePlayerNum(2, myPlayer1);
+
+        NetworkmyStartedGame = true;
+        CallRpcMyHideStartWaitingPanel();
+        NetworkmyMachTime = myTimeToEndMach;
+        NetworkmyTurnTime = myTimeToChangeTurn;
+        MyHamsyeVoice();
+        // In the tutorial MySetTut runs the first turn change itself (MyNextTurn, then MyChangeTurn).
+        if (MYGamerProperties.myThis.myShowTutorial)
+        {
+            TutorialManager.myThis.MySetTut();
+        }
+        else
+        {
+            Invoke("MyChangeTurn", 2f);
+        }
     }
 
     public override void OnStartServer()
