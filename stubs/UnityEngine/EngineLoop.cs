@@ -35,6 +35,7 @@ namespace UnityEngine
         // Set by the physics stand-in: runs once a frame between FixedUpdate and Update.
         internal static Action PhysicsStep;
         internal static event Action Resetting;
+        internal static event Action<string> SceneBuilt;
 
         class InvokeEntry
         {
@@ -79,6 +80,7 @@ namespace UnityEngine
             ActiveScene = name;
             Debug.Log("Scene loaded: " + name);
             using (Building()) scenes[name]();
+            SceneBuilt?.Invoke(name);
         }
 
         public static void Post(Action action) { posted.Add(action); }
@@ -301,7 +303,7 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
-            int frames = (int)Math.Round(seconds / FrameTime);
+            int frames = (int)Math.Ceiling(seconds / FrameTime - 1e-3);
             for (int i = 0; i < frames && !QuitRequested; i++) Step();
         }
 

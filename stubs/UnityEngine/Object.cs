@@ -121,6 +121,8 @@ namespace UnityEngine
                 if (type == typeof(RectTransform) && !(transform is RectTransform)) ReplaceTransform(new RectTransform());
                 return transform;
             }
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(r.type) == null) AddComponent(r.type);
             Component c = (Component)Activator.CreateInstance(type);
             Attach(c);
             EngineLoop.Created(c);
@@ -193,9 +195,10 @@ namespace UnityEngine
             if (destroyed) return;
             foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
             if (activeInHierarchy) EngineLoop.HierarchyActiveChanged(this, false, true);
-            foreach (Component c in components.ToArray()) c.DestroyNow();
-            destroyed = true;
+            foreach (Component c in components.Skip(1).ToArray()) c.DestroyNow();
             transform.SetParent(null);
+            transform.destroyed = true;
+            destroyed = true;
             EngineLoop.objects.Remove(this);
         }
 
@@ -376,6 +379,10 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+    public class RequireComponent : Attribute
+    {
+        public readonly Type type;
+        public RequireComponent(Type type) { this.type = type; }
+    }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
 }
