@@ -67,11 +67,11 @@ public class MYGamerProperties : MonoBehaviour
     /// <summary>
     /// Level is the index of the first threshold above myXp, minus one. With thresholds {0, 100,
     /// 250} and myXp 150, the level is 1. Below the first threshold it is -1; at or above the last,
-    /// nothing breaks the loop, so it stays 0.
+    /// it is the last level.
     /// </summary>
     public int MyGetLevel()
     {
-        int z = 0;
+        int z = MYCharacters.myThis.myXpToLevelUp.Length - 1;
         for (int i = 0; i < MYCharacters.myThis.myXpToLevelUp.Length; i++)
         {
             if (myXp < MYCharacters.myThis.myXpToLevelUp[i])

@@ -93,7 +93,7 @@ public class MYHostMigration : NetworkMigrationManager
         {
             TurnBaseMultiPlayer.myThis.myPlayer1.GetComponent<MYCharacter2>().CallRpcMyShowWinPanel(1);
         }
-        if (TurnBaseMultiPlayer.myThis.myPlayer2 == null)
+        if (TurnBaseMultiPlayer.myThis.myPlayer1 == null)
         {
             TurnBaseMultiPlayer.myThis.myPlayer2.GetComponent<MYCharacter2>().CallRpcMyShowWinPanel(2);
         }
