@@ -22,7 +22,7 @@ public static partial class Scenes
         UiManager ui = Make<UiManager>("Canvas");
         Transform canvas = ui.transform;
         ui.myConnectPanel = Blank("myConnectPanel", canvas, false);
-        Add<EtesalText>(Make<Text>("EtesalText", ui.myConnectPanel.transform).gameObject).GetComponent<Text>().text = ".";
+        Add<EtesalText>(Make<Text>("EtesalText", ui.myConnectPanel.transform).gameObject);
         ui.myCoinAddAmount = AmountText("myCoinAddAmount", canvas);
         ui.myAlmasAddAmount = AmountText("myAlmasAddAmount", canvas);
         ui.mySoundSettingSlider = SliderOf("mySoundSettingSlider", canvas, -80, 0);
@@ -49,8 +49,7 @@ public static partial class Scenes
         camera.tag = "MainCamera";
         Add<CameraInTheMeno>(camera.gameObject);
         Add<LookAtDoorbin>(figure.gameObject).myCamTrans = camera.transform;
-        ShopManager shop = Make<ShopManager>();
-        shop.myShowChar = figure;
+        Make<ShopManager>().myShowChar = figure;
 
         MySlotMathiManager slot = Make<MySlotMathiManager>("SlotMachine", canvas);
         Add<AudioSource>(slot.gameObject);
@@ -75,8 +74,7 @@ public static partial class Scenes
         quality.MyLightGameObjects = new[] { Blank("LightGround", quality.transform, false) };
 
         BuildCoinPanel(ui, canvas);
-        BuildShop(ui, canvas);
-        BuildTutorials(canvas, shop);
+        BuildTutorials(canvas, BuildShop(ui, canvas));
 
         // Matches: the loading panel that ConnectPanel drives, then the rematch check after MatchMakerUI.Start.
         MatchMakerUI matchMaker = Make<MatchMakerUI>("MatchMaker");
@@ -158,8 +156,9 @@ public static partial class Scenes
         return offer;
     }
 
-    // The customize panel: shop tabs, each tab's text under its own button, and the five pages.
-    static void BuildShop(UiManager ui, Transform canvas)
+    // The customize panel: shop tabs, each tab's text under its own button, and the five pages. Gives the balls'
+    // scroll content, which the ball hint moves.
+    static RectTransform BuildShop(UiManager ui, Transform canvas)
     {
         GameObject customize = Blank("myCustomizePanel", canvas, false);
         ui.myCustomizePanel = customize;
@@ -217,15 +216,12 @@ public static partial class Scenes
             Make<Text>("CountText", Blank("Count", item).transform);
         }
         Add<ScrollSnap>(scroll.gameObject);
-        ballContent = scroll.content;
-
         Add<Items>(tabs.myPannels[4]);
+        return scroll.content;
     }
 
-    static RectTransform ballContent;
-
     // Menu hints: each end step sits as deep under its hint as the parent it hides.
-    static void BuildTutorials(Transform canvas, ShopManager shop)
+    static void BuildTutorials(Transform canvas, RectTransform ballContent)
     {
         MenoTutorialManager hints = Make<MenoTutorialManager>("MenoTutorial", canvas);
         hints.myMainMenoTutorial = MenoHint("myMainMenoTutorial", hints, 1, 0);

@@ -1,7 +1,8 @@
 // The play scene of each ground (MYNetworkLobbyManager.mySceneNames) and the player prefabs the lobby spawns.
-// World space: the ground's top at y 0, the goal's mouth at z 14 (x -4..4, 2.5 high) with a net behind it, the ball
-// on its kick spot at (0, 0.5, 2), the players' start points behind it. Goal triggers in the ball's path: GoalC
-// (clears), then GoalL before the line and GoalR behind it, so a ball driven into the goal scores (CheckScore).
+// World space: the ground's top at y 0, boards on three sides, the goal's mouth at z 14 (x -4..4, 2.5 high) with a net
+// behind it, the ball on its kick spot at (0, 0.5, 2), the players' start points behind it. Goal triggers in the
+// ball's path: GoalC (clears), then GoalL before the line and GoalR behind it, so a ball driven into the goal scores
+// (CheckScore).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -17,27 +18,20 @@ public static partial class Scenes
     static void BuildPlay()
     {
         // The full-screen touch panel first: the start's down/drag/up go to the first active pointer-down handler.
-        GameObject touch = Make<CanvasBallController>("TouchPanel").gameObject;
-        Add<DontTouchTurn>(touch);
-
+        Add<DontTouchTurn>(Make<CanvasBallController>("TouchPanel").gameObject);
         Make<ChangeFont>("ChangeFont");
-        PlaySoundMeno menuSound = Add<PlaySoundMeno>(With<AudioSource>(Make<MainMenoSoundManager>("SoundManager").gameObject));
+        PlaySoundMeno menuSound = Make<PlaySoundMeno>("SoundManager");
+        Add<AudioSource>(menuSound.gameObject);
+        Add<MainMenoSoundManager>(menuSound.gameObject);
         if (menuSound.myAudioClasses == null) menuSound.myAudioClasses = Sounds(5, "Menu");
-
-        var ground = new GameObject("Zamin") { tag = "Zamin", layer = GroundLayer };
-        ground.transform.position = new Vector3(0, -0.5f, 0);
-        ground.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+        Put(new GameObject("Zamin", typeof(BoxCollider)) { tag = "Zamin", layer = GroundLayer }, new Vector3(0, -0.5f, 0))
+            .GetComponent<BoxCollider>().size = new Vector3(100, 1, 100);
 
         // The ball, on the kick spot.
-        var ball = new GameObject("Ball") { tag = "Ball", layer = BallLayer };
-        ball.transform.position = new Vector3(0, 0.5f, 2);
-        Rigidbody ballRB = ball.AddComponent<Rigidbody>();
-        ballRB.drag = 0.5f;
-        ball.AddComponent<SphereCollider>();
-        ball.AddComponent<MeshRenderer>();
-        ball.AddComponent<TrailRenderer>();
-        ball.AddComponent<LineRenderer>().positionCount = 5;
-        ball.AddComponent<NetworkIdentity>();
+        GameObject ball = Put(new GameObject("Ball", typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer), typeof(TrailRenderer),
+            typeof(LineRenderer), typeof(NetworkIdentity)) { tag = "Ball", layer = BallLayer }, new Vector3(0, 0.5f, 2));
+        ball.GetComponent<Rigidbody>().drag = 0.5f;
+        ball.GetComponent<LineRenderer>().positionCount = 5;
         Sound(ball);
         Add<PushTheBall>(ball);
         Add<CheckScore>(ball);
@@ -53,88 +47,79 @@ public static partial class Scenes
         Add<MoveAriaNotToMoveTo>(ball).myAriaTrans = ballArea.transform;
         Make<MoveAfterShoot>("MoveAfterShoot").myMeshesNotToMoveTo = new[] { ballArea, goalArea };
 
-        // The goal: GameParameter's own transform stands at it.
+        // The goal: GameParameter's own transform stands at it. Posts, bar and net are solid; the boards stand on the
+        // sides and behind it; a ball leaving the bounds at the near end is moved back.
         GameParameter gp = Make<GameParameter>("GameParameter");
-        gp.transform.position = new Vector3(0, 0, GoalZ);
-        Transform goalTarget = new GameObject("GoalTarget").transform;
-        goalTarget.position = new Vector3(0, 1, GoalZ);
+        Put(gp.gameObject, new Vector3(0, 0, GoalZ));
+        Transform goalTarget = Put(new GameObject("GoalTarget"), new Vector3(0, 1, GoalZ)).transform;
         foreach (float x in new[] { -4.25f, 4.25f }) Post("GoalPost", new Vector3(x, 1.25f, GoalZ), new Vector3(0.5f, 2.5f, 0.5f));
         Post("GoalBar", new Vector3(0, 2.75f, GoalZ), new Vector3(9, 0.5f, 0.5f));
         Post("GoalNet", new Vector3(0, 1.5f, GoalZ + 2.75f), new Vector3(9.5f, 3, 0.5f));
         foreach (float x in new[] { -4.5f, 4.5f }) Post("GoalNet", new Vector3(x, 1.5f, GoalZ + 1.25f), new Vector3(0.5f, 3, 2.5f));
-        // The boards around the pitch, beyond the bounds.
-        foreach (float x in new[] { -30f, 30f }) Post("Board", new Vector3(x, 1, 6), new Vector3(1, 2, 54));
-        foreach (float z in new[] { -20f, 32f }) Post("Board", new Vector3(0, 1, z), new Vector3(61, 2, 1));
+        foreach (float x in new[] { -30f, 30f }) Post("Board", new Vector3(x, 1, 8), new Vector3(1, 2, 48));
+        Post("Board", new Vector3(0, 1, 32), new Vector3(61, 2, 1));
         string[] goalTags = { "GoalC", "GoalL", "GoalR" };
         float[] goalZ = { GoalZ - 2, GoalZ - 0.5f, GoalZ + 1 };
         for (int i = 0; i < 3; i++)
             Add<MYTag>(Box(goalTags[i], new Vector3(0, 1.25f, goalZ[i]), new Vector3(8, 2.5f, 1), true, IgnoreRaycast), i);
 
         // Reset zones (behind the goal line, with a visual; a pond that costs the ball) and the bounds; reset points.
-        var zones = new List<ResetPosition>();
-        Vector3[] zoneAt = { new Vector3(0, 2, GoalZ + 9), new Vector3(-19, 1, -2), new Vector3(0, 5, 6) };
-        Vector3[] zoneSize = { new Vector3(60, 4, 18), new Vector3(6, 2, 8), new Vector3(50, 20, 42) };
+        string[] zoneNames = { "BehindGoal", "Pond", "Bounds" };
+        Vector3[] zoneAt = { new Vector3(0, 2, GoalZ + 9), new Vector3(-19, 1, -2), new Vector3(0, 5, 12.5f) };
+        Vector3[] zoneSize = { new Vector3(60, 4, 18), new Vector3(6, 2, 8), new Vector3(70, 20, 55) };
+        var zones = new ResetPosition[3];
         for (int i = 0; i < 3; i++)
         {
-            GameObject zone = Box(i == 2 ? "Bounds" : i == 0 ? "BehindGoal" : "Pond", zoneAt[i], zoneSize[i], true, IgnoreRaycast);
+            GameObject zone = Box(zoneNames[i], zoneAt[i], zoneSize[i], true, IgnoreRaycast);
             if (i == 0) Blank("Visual", zone.transform, false);
-            zones.Add(Add<ResetPosition>(zone, i));
+            zones[i] = Add<ResetPosition>(zone, i);
         }
-        Add<ResetPositions>(new GameObject("ResetPositions")).myResetPoints = Points(
+        Make<ResetPositions>("ResetPositions").myResetPoints = Points(
             new Vector3(-5, 0.5f, 0), new Vector3(0, 0.5f, 0), new Vector3(5, 0.5f, 0), new Vector3(-8, 0.5f, 4), new Vector3(8, 0.5f, 4));
         MovePositions moves = Make<MovePositions>("MovePositions");
         moves.myLeftPositions = Points(new Vector3(-8, 0, -4), new Vector3(-10, 0, 0), new Vector3(-6, 0, -8));
         moves.myRightPositions = Points(new Vector3(8, 0, -4), new Vector3(10, 0, 0), new Vector3(6, 0, -8));
-        foreach (float x in new[] { -3f, 3f })
-            new GameObject("StartPosition").AddComponent<NetworkStartPosition>().transform.position = new Vector3(x, 0, -6);
+        foreach (float x in new[] { -3f, 3f }) Put(Make<NetworkStartPosition>("StartPosition").gameObject, new Vector3(x, 0, -6));
 
         // The camera behind the kick spot, looking at the goal; CameraMover follows the ball, CameraMover2 the shooter.
-        var cam = new GameObject("Main Camera") { tag = "MainCamera" };
-        cam.AddComponent<Camera>();
-        cam.transform.position = new Vector3(0, 7, -10);
-        cam.transform.rotation = Quaternion.LookRotation(goalTarget.position - cam.transform.position);
-        cam.AddComponent<NetworkIdentity>();
+        GameObject cam = Put(new GameObject("Main Camera", typeof(Camera), typeof(NetworkIdentity)) { tag = "MainCamera" }, new Vector3(0, 7, -10));
+        cam.transform.LookAt(goalTarget);
         CameraMover cam1 = Add<CameraMover>(cam);
         CameraMover2 cam2 = Add<CameraMover2>(cam);
         cam1.myGoalTrans = cam2.myGoalTrans = goalTarget;
 
-        var grandpa = new GameObject("Grandpa");
-        grandpa.transform.position = new Vector3(-6, 0, GoalZ - 3);
-        Add<LookAtDoorbinGame>(grandpa).myGrandpa = true;
-        grandpa.SetActive(false);
-        var explode = new GameObject("Explode");
-        explode.AddComponent<ParticleSystem>();
-        Blank("Pieces", explode.transform).AddComponent<ParticleSystem>().gameObject.AddComponent<MeshRenderer>();
-        var pointer = new GameObject("AimPointer");
-        pointer.AddComponent<MeshRenderer>();
-        gp.myFromPointerLR = pointer.AddComponent<LineRenderer>();
+        // The objects the game's code shows, moves and reads through GameParameter.
+        GameObject pointer = new GameObject("AimPointer", typeof(MeshRenderer), typeof(LineRenderer));
         gp.myFromPointerGO = pointer;
+        gp.myFromPointerLR = pointer.GetComponent<LineRenderer>();
         gp.myBallGO = ball;
-        gp.myBallRB = ballRB;
+        gp.myBallRB = ball.GetComponent<Rigidbody>();
         gp.myBallTrans = ball.transform;
         gp.myCameraGO = cam;
         gp.myCameraTrans = cam.transform;
         gp.myBallCam1Component = cam1;
         gp.myBallCam2Component = cam2;
         gp.myGoalTargetTrans = goalTarget;
-        gp.myGrandpa = grandpa;
-        gp.myExplodeGO = explode;
-        gp.myDustGO = new GameObject("Dust");
-        gp.myDustGO.AddComponent<ParticleSystem>();
-        gp.myBanana = new GameObject("Banana");
+        gp.myGrandpa = Put(new GameObject("Grandpa"), new Vector3(-6, 0, GoalZ - 3));
+        Add<LookAtDoorbinGame>(gp.myGrandpa).myGrandpa = true;
+        gp.myGrandpa.SetActive(false);
+        gp.myExplodeGO = Make<ParticleSystem>("Explode").gameObject;
+        Make<ParticleSystem>("Pieces", gp.myExplodeGO.transform).gameObject.AddComponent<MeshRenderer>();
+        gp.myDustGO = Make<ParticleSystem>("Dust").gameObject;
+        gp.myBanana = Blank("Banana", null, false);
         Blank("Peel", gp.myBanana.transform);
-        gp.myBanana.SetActive(false);
-        gp.myMovToPositionGO = new GameObject("MoveMarker");
+        gp.myMovToPositionGO = Blank("MoveMarker", null);
         gp.myParticleIn = Blank("ParticleIn", null, false);
         gp.myParticleOut = Blank("ParticleOut", null, false);
         gp.myWindImage = new GameObject("WindImage", typeof(RectTransform));
         gp.myWindImage.SetActive(false);
         gp.myEndPanel = Make<EndPanel>("EndPanel");
+        gp.myEndPanel.myWinText = Make<Text>("WinText", gp.myEndPanel.transform);
 
         TurnBaseMultiPlayer turns = Make<TurnBaseMultiPlayer>("TurnBaseMultiPlayer");
         Sound(turns.gameObject);
         turns.mySetPositionSPs = new[] { ball.GetComponent<SetPosition>() };
-        turns.myResetPositionRPs = zones.ToArray();
+        turns.myResetPositionRPs = zones;
         turns.myFakePlayer = FakePlayerPrefab();
         turns.myGamePanel = Blank("GamePanel", turns.transform);
         turns.myControlPanel = Blank("ControlPanel", turns.transform);
@@ -202,16 +187,15 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject With<T>(GameObject go) where T : Component
+    static GameObject Put(GameObject go, Vector3 position)
     {
-        go.AddComponent<T>();
+        go.transform.position = position;
         return go;
     }
 
     static GameObject Box(string name, Vector3 center, Vector3 size, bool trigger, int layer = 0)
     {
-        var go = new GameObject(name) { layer = layer };
-        go.transform.position = center;
+        GameObject go = Put(new GameObject(name) { layer = layer }, center);
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.size = size;
         box.isTrigger = trigger;
@@ -233,12 +217,7 @@ public static partial class Scenes
         return area.AddComponent<MeshRenderer>();
     }
 
-    static Transform[] Points(params Vector3[] at) => at.Select(p =>
-    {
-        Transform t = new GameObject("Point").transform;
-        t.position = p;
-        return t;
-    }).ToArray();
+    static Transform[] Points(params Vector3[] at) => at.Select(p => Put(new GameObject("Point"), p).transform).ToArray();
 
     static void Sound(GameObject go)
     {

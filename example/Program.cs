@@ -38,7 +38,7 @@ public static class Program
         return 0;
     }
 
-    // One command: call, click, down/drag/up, key, hold, release, wait, print, texts, scene, quit.
+    // One command: call, click, down/drag/up, key, hold, release, wait, print, set, texts, scene, quit.
     public static void Run(string line)
     {
         string[] words = Split(line);
@@ -57,6 +57,7 @@ public static class Program
                 case "release": Input.HoldKey(Key(words[1]), false); break;
                 case "wait": EngineLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                 case "print": System.Console.WriteLine(Show(Scenes.Value(words[1]))); break;
+                case "set": Set(words[1], string.Join(" ", words.Skip(2))); break;
                 case "texts": foreach (Text t in Object.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text))) System.Console.WriteLine(t.name + ": " + t.text); break;
                 case "scene": System.Console.WriteLine(EngineLoop.ActiveScene); break;
                 case "quit": Application.Quit(); break;
@@ -86,10 +87,22 @@ public static class Program
         Type type = Scenes.Type(target.Substring(0, dot));
         object obj = Scenes.Component(target.Substring(0, dot));
         MethodInfo method = (obj?.GetType() ?? type).GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-            .First(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);
-        object[] values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+            .First(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length >= args.Length
+                && m.GetParameters().Skip(args.Length).All(p => p.HasDefaultValue));
+        object[] values = method.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
         object result = method.Invoke(method.IsStatic ? null : obj, values);
         if (method.ReturnType != typeof(void)) System.Console.WriteLine(Show(result));
+    }
+
+    // set Class.member...member value: what a player types into a field or where a slider is dragged.
+    static void Set(string path, string text)
+    {
+        int dot = path.LastIndexOf('.');
+        object owner = Scenes.Value(path.Substring(0, dot));
+        const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        MemberInfo m = owner.GetType().GetMember(path.Substring(dot + 1), all).First();
+        if (m is FieldInfo f) f.SetValue(owner, Convert(text, f.FieldType));
+        else ((PropertyInfo)m).SetValue(owner, Convert(text, ((PropertyInfo)m).PropertyType));
     }
 
     static object Convert(string text, Type type) => type.IsEnum ? Enum.Parse(type, text) : System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);

@@ -134,7 +134,7 @@ public static partial class Scenes
             // Network objects (the players) are spawned at run time, never placeholders.
             if (typeof(UnityEngine.Networking.NetworkBehaviour).IsAssignableFrom(type)) return null;
         }
-        if (!typeof(Component).IsAssignableFrom(type))
+        if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
         {
             var asset = (Object)Activator.CreateInstance(type);
             asset.name = name;

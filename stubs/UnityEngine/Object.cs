@@ -133,7 +133,7 @@ namespace UnityEngine
         {
             Transform old = transform;
             t.gameObject = this;
-            t.CopyFrom(old);
+            t.TakeOver(old);
             components[0] = t;
         }
 

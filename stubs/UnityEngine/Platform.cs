@@ -151,13 +151,11 @@ namespace UnityEngine
         public T CallStatic<T>(string method, params object[] args)
         {
             Call(method, args);
-            return default(T);
+            return Result<T>(className + "." + method + "()");
         }
-        public T GetStatic<T>(string field)
-        {
-            Debug.Log("Android: " + className + "." + field);
-            return default(T);
-        }
+        public T GetStatic<T>(string field) => Result<T>(className + "." + field);
+        // An object that a call hands back is a Java object of its own, which logs the calls made on it.
+        static T Result<T>(string name) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name) : default(T);
         public void SetStatic<T>(string field, T value) { Debug.Log("Android: " + className + "." + field + " = " + value); }
     }
 

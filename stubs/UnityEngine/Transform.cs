@@ -20,6 +20,17 @@ namespace UnityEngine
             if (this is RectTransform r && other is RectTransform o) r.anchoredPosition = o.anchoredPosition;
         }
 
+        // A RectTransform that replaces a plain Transform takes its place in the tree.
+        internal void TakeOver(Transform old)
+        {
+            CopyFrom(old);
+            myParent = old.myParent;
+            if (myParent != null) myParent.children[myParent.children.IndexOf(old)] = this;
+            children.AddRange(old.children);
+            foreach (Transform child in children) child.myParent = this;
+            old.children.Clear();
+        }
+
         public Transform parent
         {
             get { return myParent; }
