@@ -15,6 +15,16 @@ namespace GlimGames
         {
         }
 
+        // A game started anew (a test) finds the phone closed and no listener of the last game.
+        static Phone()
+        {
+            EngineLoop.Resetting += () =>
+            {
+                OnCollected = null;
+                IsOpen = false;
+            };
+        }
+
         public static void Activate()
         {
             IsOpen = true;

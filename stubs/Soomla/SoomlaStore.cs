@@ -27,6 +27,18 @@ namespace Soomla.Store
         public static event Action OnRestoreTransactionsStarted;
         public static event Action<bool> OnRestoreTransactionsFinished;
 
+        // A game started anew (a test) has none of the last game's listeners.
+        static StoreEvents()
+        {
+            EngineLoop.Resetting += () =>
+            {
+                OnMarketPurchase = null;
+                OnMarketPurchaseCancelled = null;
+                OnRestoreTransactionsStarted = null;
+                OnRestoreTransactionsFinished = null;
+            };
+        }
+
         internal static void MarketPurchase(PurchasableVirtualItem item, string payload, Dictionary<string, string> extra)
         {
             if (OnMarketPurchase != null)
