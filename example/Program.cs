@@ -99,8 +99,8 @@ public static class Program
     {
         int dot = path.LastIndexOf('.');
         object owner = Scenes.Value(path.Substring(0, dot));
-        const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        MemberInfo m = owner.GetType().GetMember(path.Substring(dot + 1), all).First();
+        const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        MemberInfo m = (owner?.GetType() ?? Scenes.Type(path.Substring(0, dot))).GetMember(path.Substring(dot + 1), all).First();
         if (m is FieldInfo f) f.SetValue(owner, Convert(text, f.FieldType));
         else ((PropertyInfo)m).SetValue(owner, Convert(text, ((PropertyInfo)m).PropertyType));
     }

@@ -20,7 +20,7 @@ public class MyBacktoryManager : MonoBehaviour {
         }
 
     void Start () {
-
+        StartCoroutine(MyAfterLoggin());
         }
 
     /// <summary>

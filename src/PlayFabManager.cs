@@ -154,10 +154,12 @@ public class PlayFabManager : MonoBehaviour {
 
         if (!PlayerPrefs.HasKey("Rated"))
         {
+            MyShowAskMeno();
         }
 
         if (!mySawSpetialOffer)
         {
+            MyShowSpetialOfferTut();
         }
 
     }
@@ -275,6 +277,7 @@ public class PlayFabManager : MonoBehaviour {
                 myConnectionLost = 0;
                 if (myFirstLogin)
                 {
+                    myFirstLogin = false;
                     MYGamerProperties.myThis.myName = myUser.Username;
                     MySaveAllData();
                 }

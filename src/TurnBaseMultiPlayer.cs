@@ -820,9 +820,9 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     }
 
     /// <summary>
-    /// If either player is gone, or player 2 is the computer, the room is left. Note that the later
-    /// lines still run after that, and the null check does not return. The host leaves after 1 s
-    /// and the client after 4 s, with myRestartGameHost recording which role this device had.
+    /// If either player is gone, or player 2 is the computer, the room is left with no rematch. The
+    /// host leaves after 1 s and the client after 4 s, with myRestartGameHost recording which role
+    /// this device had.
     /// </summary>
     [ClientRpc]
     public void RpcMyReStartGame(string myLevelName)
@@ -830,14 +830,17 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
         if (myPlayer1 == null)
         {
             PauseMenuUi.myThis.MyLeaveRoom();
+            return;
         }
         if (myPlayer2 == null)
         {
             PauseMenuUi.myThis.MyLeaveRoom();
+            return;
         }
         if (myPlayer2.GetComponent<MYCharacter2>().myIsFake)
         {
             PauseMenuUi.myThis.MyLeaveRoom();
+            return;
         }
         MYGamerProperties.myThis.myRestartGameName = myLevelName;
         if(isServer)

@@ -339,6 +339,7 @@ public partial class UiManager : MonoBehaviour
                 Alraren.ShowIntro(()=>SceneManager.LoadSceneAsync("Meno"));
             });
         }, (error) => {
+            myThis.myConnectPanel.SetActive(false);
             myThis.MyErrorShow("ﺭﻭﺮﺳ ﺎﺑ ﻁﺎﺒﺗﺭﺍ\n.ﺪﺸﻧ ﺭﺍﺮﻗﺮﺑ");
         });
 

@@ -103,6 +103,9 @@ namespace UnityEngine
         static readonly Dictionary<KeyCode, int> pressedAt = new Dictionary<KeyCode, int>();
         public static Vector3 mousePosition { get; set; }
 
+        // A game started anew (a test) sees no key of the last game, whose frame numbers start again.
+        static Input() { EngineLoop.Resetting += () => { held.Clear(); pressedAt.Clear(); }; }
+
         public static bool GetKey(KeyCode key) => held.Contains(key) || GetKeyDown(key);
         public static bool GetKeyDown(KeyCode key) => pressedAt.TryGetValue(key, out int frame) && frame == EngineLoop.frameCount;
 
