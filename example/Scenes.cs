@@ -156,7 +156,7 @@ public static partial class Scenes
 
     // Panels, hints and pop-ups start hidden, as the game's own code shows them.
     static bool Hidden(string name) =>
-        new[] { "Panel", "Pannel", "Tutorial", "Tut", "Error", "Message", "Loading", "Ask", "Info", "Win", "Lose" }.Any(name.Contains);
+        new[] { "Panel", "Pannel", "Tutorial", "Tut", "Error", "Message", "Loading", "Ask", "Info", "Win", "Lose", "Hand" }.Any(name.Contains);
 
     public static GameObject Find(string name) =>
         EngineLoop.AllObjects().Where(g => g.activeInHierarchy).FirstOrDefault(g => g.name == name) ?? throw new ArgumentException("no active object " + name);

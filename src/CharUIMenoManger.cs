@@ -96,8 +96,8 @@ public partial class CharUIMenoManger : MonoBehaviour
 		myGhodratSlider.value = (float)Int32.Parse(myMYNM.myOpponents[myNum].name.Split(new char[] { ':' })[7]+"") / 10;
 		mySoratSlider.value = (float)Int32.Parse(myMYNM.myOpponents[myNum].name.Split(new char[] { ':' })[8]+"") / 10;
 		myDeghatSlider.value = (float)Int32.Parse(myMYNM.myOpponents[myNum].name.Split(new char[] { ':' })[9]+"") / 10;
-        // The price comes from the local player's character, not the opponent's.
-        myGheymatText.text = MYNetworkLobbyManager.myThis.mySceneGheymat[MYGamerProperties.myThis.myChar] + "";
+        // The price is the fee of the chosen ground, the ground of every listed opponent.
+        myGheymatText.text = MYNetworkLobbyManager.myThis.mySceneGheymat[MYNetworkLobbyManager.myThis.myZaminNum] + "";
 
         MyShowFrontPanelNumber(0);
 	}
@@ -161,7 +161,7 @@ public partial class CharUIMenoManger : MonoBehaviour
             mySoratSlider.value = (float)MYGamerProperties.myThis.mySpeed[MYGamerProperties.myThis.myChar] / 10;
             myDeghatSlider.value = (float)MYGamerProperties.myThis.myDeghat[MYGamerProperties.myThis.myChar] / 10;
 
-            myGheymatText.text = MYNetworkLobbyManager.myThis.mySceneGheymat[MYGamerProperties.myThis.myChar] + "";
+            myGheymatText.text = MYNetworkLobbyManager.myThis.mySceneGheymat[MYNetworkLobbyManager.myThis.myZaminNum] + "";
         }
     }
 

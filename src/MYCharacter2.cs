@@ -796,10 +796,11 @@ public partial class MYCharacter2 : NetworkBehaviour {
 		}
 	}
 
-	//Called forms: on the host a Cmd or Rpc just runs.
+	//Called forms: on the host a Cmd or Rpc just runs; MyReadyTurn reaches the host's own client on its next update,
+	//after MyChangeTurn has switched the colliders on, so the walk to the ball switches them off.
 	public void CallCmdMyNotMyTurn() { CmdMyNotMyTurn (); }
 	public void CallCmdMyPlayVoice(int myClassVoice) { CmdMyPlayVoice (myClassVoice); }
 	public void CallCmdMyRestartGame() { CmdMyRestartGame (); }
-	public void CallRpcMyReadyTurn() { RpcMyReadyTurn (); }
+	public void CallRpcMyReadyTurn() { Invoke ("RpcMyReadyTurn", 0f); }
 	public void CallRpcMyShowWinPanel(int MyWinner) { RpcMyShowWinPanel (MyWinner); }
 }
