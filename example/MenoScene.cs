@@ -40,9 +40,10 @@ public static partial class Scenes
         lobby.lobbyPlayerPrefab = LobbyPlayerPrefab();
         lobby.gamePlayerPrefab = GamePlayerPrefab();
 
-        // The figure in the menu: one child model a character, only the shown one active.
+        // The figure in the menu: one child model a character, only the shown one active; a collider takes the taps.
         ShowCharacter figure = Make<ShowCharacter>("MenoCharacter");
         CharacterModels(figure.transform);
+        figure.gameObject.AddComponent<CapsuleCollider>();
         Add<HitCharMeno>(figure.gameObject);
         Add<CharacterPosision>(figure.gameObject);
         Camera camera = Make<Camera>("MenoCamera");
