@@ -20,7 +20,7 @@ public class MYPowerManager : NetworkBehaviour
 
     void Start()
     {
-        myCoinText.text = MYGamerProperties.myThis.myMoney.ToString("N0");
+        myCoinText.text = MYGamerProperties.myThis.myAlmas.ToString("N0");
         myPowerImage0.sprite = MYCharacters.myThis.myPowersImages[MYGamerProperties.myThis.myPowerUps[0]];
         myPowerImage1.sprite = MYCharacters.myThis.myPowersImages[MYGamerProperties.myThis.myPowerUps[1]];
         myPowerImage2.sprite = MYCharacters.myThis.myPowersImages[MYGamerProperties.myThis.myPowerUps[2]];

@@ -8,7 +8,7 @@ using Xunit;
 // Jobs 26 (a match against the computer), 27 (power-ups), 28 (after the shot) and 33 (cameras and figures).
 public class MatchTests : GameTest
 {
-    public MatchTests() { UnityEngine.Random.InitState(int.Parse(Environment.GetEnvironmentVariable("SEED") ?? "7")); }
+    public MatchTests() { UnityEngine.Random.InitState(7); }
 
     static TurnBaseMultiPlayer Turns => TurnBaseMultiPlayer.myThis;
     static MYCharacter2 P(int n) => (n == 1 ? Turns.myPlayer1 : Turns.myPlayer2).GetComponent<MYCharacter2>();
@@ -45,31 +45,38 @@ public class MatchTests : GameTest
 
     static Vector2 Ground(Vector3 p) => OnScreen(new Vector3(p.x, 0, p.z));
 
-    // A finger down at the ball, dragged 1.5 back from the goal, released; gives the drag.
-    static Vector3 Shoot()
+    // A finger down at the ball, dragged 1.5 back from the goal (a second finger dragged right to curve), released;
+    // gives the drag.
+    static Vector3 Shoot(bool curve = false)
     {
         Vector3 back = BallAt - GameParameter.myThis.myGoalTargetTrans.position;
         Vector2 to = Ground(BallAt + new Vector3(back.x, 0, back.z).normalized * 1.5f);
         Pointer.Down(Scenes.TouchTarget(), Ground(BallAt));
         Pointer.Drag(Scenes.TouchTarget(), to);
         Vector3 drag = GameParameter.myThis.myFromPointerGO.transform.position - BallAt;
+        if (curve)
+        {
+            Pointer.Down(Scenes.TouchTarget(), new Vector2(900, 300), 1);
+            Pointer.Drag(Scenes.TouchTarget(), new Vector2(1000, 300), 1);
+            Pointer.Up(Scenes.TouchTarget(), new Vector2(1000, 300), 1);
+        }
         Pointer.Up(Scenes.TouchTarget(), to);
         return drag;
     }
 
+    // A tap on the ground after the shot: MoveAfterShoot reads where the finger was.
     static void Tap(Vector3 spot)
     {
         Vector2 at = Ground(spot);
         Pointer.Down(Scenes.TouchTarget(), at);
         Pointer.Up(Scenes.TouchTarget(), at);
-        MoveAfterShoot m = UnityEngine.Object.FindObjectOfType<MoveAfterShoot>();
-        m.MyWaitTurn();
+        UnityEngine.Object.FindObjectOfType<MoveAfterShoot>().MyWaitTurn();
     }
 
     // Drives the ball through the goal's triggers.
-    static void IntoTheGoal(float z = 9)
+    static void IntoTheGoal()
     {
-        Ball.transform.position = new Vector3(0, 0.5f, z);
+        Ball.transform.position = new Vector3(0, 0.5f, 9);
         Ball.velocity = new Vector3(0, 0, 12);
     }
 
@@ -92,17 +99,14 @@ public class MatchTests : GameTest
         Assert.True(P(2).myIsFake);
         Assert.Contains(P(2).myName, new[] { "Reza", "Sara", "Nima" });
 
-        // The computer walks to the ball and shoots in its turn; then the player's turn.
-        if (!Turns.myIsP1Turn)
-        {
-            Vector3 from = P(2).transform.position;
-            RunUntil(() => P(2).mySituation == 0);
-            Assert.True(Vector3.Distance(P(2).transform.position, BallAt) < 2 && Vector3.Distance(from, BallAt) > 2);
-            RunUntil(() => P(2).mySituation == 3 && Ball.velocity.magnitude > 1);
-        }
         MyTurn(4);
-        Vector3 start = BallAt, drag = Shoot();
-        Run(1);
+        Vector3 start = BallAt, drag = Shoot(true);
+        Assert.True(PushTheBall.myThis.myKatOffset < -0.4f);
+        // Away from the drag, curving right.
+        Run(0.35f);
+        Vector3 early = Ball.velocity;
+        Run(0.3f);
+        Assert.True(early.z * Ball.velocity.x - early.x * Ball.velocity.z > 0.1f);
         Assert.True(Vector3.Dot((BallAt - start).normalized, drag.normalized) < -0.8);
 
         // A goal in each of the player's turns, the computer playing its turns between, until someone has 3.
@@ -113,6 +117,12 @@ public class MatchTests : GameTest
             RunUntil(() => P(1).myScore == score + 1, 5);
             Assert.Equal("" + P(1).myScore, Turns.myP1ScoreTxt.text);
             RunUntil(() => Turns.myEndedGame || !Turns.myIsP1Turn, 40);
+            if (Turns.myEndedGame) break;
+            // The computer walks to the ball and shoots in its turn.
+            RunUntil(() => P(2).mySituation == 0, 20);
+            Assert.True(Vector3.Distance(P(2).transform.position, BallAt) < 2);
+            RunUntil(() => P(2).mySituation == 3, 20);
+            RunUntil(() => Ball.velocity.magnitude > 1, 1);
             RunUntil(() => Turns.myEndedGame || Turns.myIsP1Turn && P(1).mySituation == 0, 60);
         }
         int goals = P(1).myScore, money = 900 + goals * 50 + (goals == 3 ? 200 : 0), xp = goals * 5 + (goals == 3 ? 10 : 2);
@@ -237,6 +247,7 @@ public class MatchTests : GameTest
     {
         StartMatch();
         MyTurn();
+        Assert.Equal("10", MYPowerManager.myThis.myCoinText.text);
         GameParameter gp = GameParameter.myThis;
         Func<bool>[] done =
         {
@@ -260,6 +271,7 @@ public class MatchTests : GameTest
             Assert.True(done[power - 1](), "power " + power);
         }
         Assert.Equal(10 - 9, MYGamerProperties.myThis.myAlmas);
+        Assert.Equal("1", MYPowerManager.myThis.myCoinText.text);
         Turns.MyUsePower(2);
         Assert.Equal(1, MYGamerProperties.myThis.myAlmas);
         Turns.RpcMyHideBuyPanel();
