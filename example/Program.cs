@@ -86,8 +86,8 @@ public static class Program
         int dot = target.LastIndexOf('.');
         Type type = Scenes.Type(target.Substring(0, dot));
         object obj = Scenes.Component(target.Substring(0, dot));
-        MethodInfo method = (obj?.GetType() ?? type).GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-            .First(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length >= args.Length
+        MethodInfo method = (obj?.GetType() ?? type).GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy)
+            .First(m => m.Name == target.Substring(dot + 1) && Scenes.Reachable(m.DeclaringType) && m.GetParameters().Length >= args.Length
                 && m.GetParameters().Skip(args.Length).All(p => p.HasDefaultValue));
         object[] values = method.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
         object result = method.Invoke(method.IsStatic ? null : obj, values);
@@ -99,8 +99,7 @@ public static class Program
     {
         int dot = path.LastIndexOf('.');
         object owner = Scenes.Value(path.Substring(0, dot));
-        const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-        MemberInfo m = (owner?.GetType() ?? Scenes.Type(path.Substring(0, dot))).GetMember(path.Substring(dot + 1), all).First();
+        MemberInfo m = Scenes.Member(owner?.GetType() ?? Scenes.Type(path.Substring(0, dot)), path.Substring(dot + 1));
         if (m is FieldInfo f) f.SetValue(owner, Convert(text, f.FieldType));
         else ((PropertyInfo)m).SetValue(owner, Convert(text, ((PropertyInfo)m).PropertyType));
     }

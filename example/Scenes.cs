@@ -142,7 +142,7 @@ public static partial class Scenes
         }
         var go = new GameObject(name);
         go.transform.SetParent(holders.TryGetValue(owner, out Transform holder) ? holder : owner.transform, false);
-        go.SetActive(!Hidden(name));
+        go.SetActive(type == typeof(UnityEngine.UI.Text) || !Hidden(name));
         if (type == typeof(GameObject)) return go;
         if (typeof(UnityEngine.UI.Selectable).IsAssignableFrom(type)) go.AddComponent<UnityEngine.UI.Image>();
         Component c = go.AddComponent(type);
@@ -154,7 +154,7 @@ public static partial class Scenes
         return c;
     }
 
-    // Panels, hints and pop-ups start hidden, as the game's own code shows them.
+    // Panels, hints and pop-ups start hidden, as the game's own code shows them; a text shows with its panel.
     static bool Hidden(string name) =>
         new[] { "Panel", "Pannel", "Tutorial", "Tut", "Error", "Message", "Loading", "Ask", "Info", "Win", "Lose", "Hand" }.Any(name.Contains);
 
@@ -166,8 +166,19 @@ public static partial class Scenes
 
     public static Type Type(string name) =>
         game.GetTypes().FirstOrDefault(t => t.Name == name || t.FullName == name)
-        ?? typeof(Object).Assembly.GetTypes().FirstOrDefault(t => t.Name == name || t.FullName == name)
+        ?? typeof(Object).Assembly.GetTypes().FirstOrDefault(t => (t.Name == name || t.FullName == name) && Reachable(t))
         ?? throw new ArgumentException("no class " + name);
+
+    // What a player reaches: the game's classes, the engine's and the phone that the game opens; the other
+    // stand-ins' switches (a purchase paid, an ad available, the backend failing) are for tests alone.
+    public static bool Reachable(Type t) =>
+        t.Assembly == game || (t.Namespace ?? "").StartsWith("UnityEngine") || t == typeof(GlimGames.Phone) || t == typeof(SytaVel.Phone);
+
+    public static MemberInfo Member(Type t, string name)
+    {
+        const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        return t.GetMember(name, all).FirstOrDefault(m => Reachable(m.DeclaringType)) ?? throw new ArgumentException("no member " + name);
+    }
 
     // The scene's first active component of the class (or null for a class's static members).
     public static object Component(string className)
@@ -188,8 +199,7 @@ public static partial class Scenes
         for (; i < parts.Length; i++)
         {
             Type t = value?.GetType() ?? type;
-            const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-            MemberInfo m = t.GetMember(parts[i], all).FirstOrDefault() ?? throw new ArgumentException("no member " + parts[i]);
+            MemberInfo m = Member(t, parts[i]);
             value = m is FieldInfo f ? f.GetValue(value) : ((PropertyInfo)m).GetValue(value);
         }
         return value;

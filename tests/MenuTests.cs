@@ -191,6 +191,7 @@ public class MenuTests : GameTest
         ToMenu();
         Ui.MyErrorShow("e");
         Assert.Equal("e", Ui.myErrorTxt.text);
+        Assert.True(Ui.myErrorTxt.gameObject.activeInHierarchy);
         Run(3.1f);
         Assert.False(Ui.myMohafezPanel.activeSelf);
         Assert.Equal("", Ui.myErrorTxt.text);
@@ -199,6 +200,7 @@ public class MenuTests : GameTest
         Ui.MyShowMessage("t", "m", () => closed = true);
         Assert.True(Ui.myMessagePanel.activeSelf);
         Assert.Equal(("t", "m"), (Ui.myMessageTitleText.text, Ui.myMessageText.text));
+        Assert.True(Ui.myMessageTitleText.gameObject.activeInHierarchy && Ui.myMessageText.gameObject.activeInHierarchy);
         Ui.MyCloseMessage();
         Assert.True(closed && !Ui.myMessagePanel.activeSelf);
 

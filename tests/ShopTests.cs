@@ -206,6 +206,10 @@ public class ShopTests : GameTest
         Assert.True(ui.myBuyCoinAndDiamond.activeSelf && ui.myPoolNadariPanel.activeSelf);
         Assert.True(MYCoinPanelManager.myThis.myCoinPanel.activeSelf);
         Assert.False(MYCoinPanelManager.myThis.myAlmasPanel.activeSelf);
+        // The start's commands don't reach the store's switch for tests.
+        Program.Run("set SoomlaStore.TestAnswerPaid true");
+        Program.Run("set InAppPurchases.TestAnswerPaid true");
+        Assert.False(Soomla.Store.SoomlaStore.TestAnswerPaid || InAppPurchases.TestAnswerPaid);
         Click("CoinPack2");
         Run(0.5f);
         Assert.Equal(1000, Me.myMoney);
