@@ -37,6 +37,11 @@ public partial class BuyCharPanel : MonoBehaviour
         StoreManager.OnPurchaseFinishedEvent += OnPurchaseFinishedEvent;
     }
 
+    private void OnDestroy()
+    {
+        StoreManager.OnPurchaseFinishedEvent -= OnPurchaseFinishedEvent;
+    }
+
     private void OnPurchaseFinishedEvent(PurchaseState state, string itemId, string token)
     {
         switch (state)

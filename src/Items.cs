@@ -31,6 +31,11 @@ public partial class Items : MonoBehaviour {
     {
         StoreManager.OnPurchaseFinishedEvent += MyBuy;
     }
+
+    void OnDestroy()
+    {
+        StoreManager.OnPurchaseFinishedEvent -= MyBuy;
+    }
     public void MySelectDialog(int myD)
     {
         if(myD == 0)

@@ -31,6 +31,11 @@ public partial class MYBuyCoin : MonoBehaviour, IPointerClickHandler {
         StoreManager.OnPurchaseFinishedEvent += MyBuy;
     }
 
+    void OnDestroy()
+    {
+        StoreManager.OnPurchaseFinishedEvent -= MyBuy;
+    }
+
     private void MyBuy(PurchaseState state, string itemId, string token)
     {
         switch (state)
@@ -44,7 +49,7 @@ public partial class MYBuyCoin : MonoBehaviour, IPointerClickHandler {
                 MainMenoSoundManager.myThis.MyPlay(4);
                 break;
             default:
-                if (itemId == StoreManager.Instance.ProductsArr[myBazarIndex].ItemId)
+                if (itemId == StoreManager.Instance.ProductsArr[myBazarIndex].ItemId && gameObject.activeInHierarchy)
                 {
                     PlayerPrefs.DeleteKey("SpetialOfferTutorial");
 

@@ -50,29 +50,43 @@ public class StoreManager : MonoBehaviour
     {
         SoomlaStore.Initialize(new BazaarAssets());
         
-        StoreEvents.OnMarketPurchase += (PurchasableVirtualItem pvi, string payload, Dictionary<string, string> extra) =>
-        {
-            onPurchaseSuccessful(payload, extra["token"]);
-        };
+        StoreEvents.OnMarketPurchase += onMarketPurchase;
+        StoreEvents.OnMarketPurchaseCancelled += onMarketPurchaseCancelled;
+        StoreEvents.OnRestoreTransactionsStarted += onRestoreTransactionsStarted;
+        StoreEvents.OnRestoreTransactionsFinished += onRestoreTransactionsFinished;
+    }
 
-        StoreEvents.OnMarketPurchaseCancelled += (PurchasableVirtualItem pvi) =>
-        {
-        };
+    // A menu loaded again has a new StoreManager: the last one's handlers go with it.
+    void OnDestroy()
+    {
+        StoreEvents.OnMarketPurchase -= onMarketPurchase;
+        StoreEvents.OnMarketPurchaseCancelled -= onMarketPurchaseCancelled;
+        StoreEvents.OnRestoreTransactionsStarted -= onRestoreTransactionsStarted;
+        StoreEvents.OnRestoreTransactionsFinished -= onRestoreTransactionsFinished;
+    }
 
-        StoreEvents.OnRestoreTransactionsStarted += () =>
-        {
-            _restoring = true;
-        };
+    private void onMarketPurchase(PurchasableVirtualItem pvi, string payload, Dictionary<string, string> extra)
+    {
+        onPurchaseSuccessful(payload, extra["token"]);
+    }
 
-        StoreEvents.OnRestoreTransactionsFinished += (bool success) =>
-        {
-            _restoring = false;
+    private void onMarketPurchaseCancelled(PurchasableVirtualItem pvi)
+    {
+    }
 
-            if (success && _isAnyBazaarPurchaseRestored)
-            {
-				onPurchaseFinished(true, true, string.Empty, "test2");
-            }
-        };
+    private void onRestoreTransactionsStarted()
+    {
+        _restoring = true;
+    }
+
+    private void onRestoreTransactionsFinished(bool success)
+    {
+        _restoring = false;
+
+        if (success && _isAnyBazaarPurchaseRestored)
+        {
+			onPurchaseFinished(true, true, string.Empty, "test2");
+        }
     }
 
     public void PurchaseItem(string item)

@@ -18,8 +18,6 @@ public abstract class GameTest : IDisposable
         BacktoryServer.Failing = false;
         BacktoryUser.LogoutInBackground();
         Soomla.Store.SoomlaStore.TestAnswerPaid = false;
-        // The last game's purchase listeners (a static event of the game's StoreManager) are gone too.
-        typeof(StoreManager).GetField("OnPurchaseFinishedEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         InAppPurchases.TestAnswerPaid = false;
         ir.adPlay.plugin.adPlay.AdAvailable = false;
         DeveloperInterface.VideoAvailable = false;

@@ -1,6 +1,8 @@
+using Backtory.Core.Public;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class ShopTests : GameTest
@@ -226,8 +228,30 @@ public class ShopTests : GameTest
         Assert.Equal("3,500", ui.myCoinText.text);
         Assert.Equal("+2500", ui.myCoinAddAmount.GetComponent<UnityEngine.UI.Text>().text);
 
+        // The menu loaded again grants once; a server offer shown in both tabs grants once (6000 + 1000).
+        new BacktoryQuery("GameConstants").GetInBackground("595cad653a42bc0001ece25f", r =>
+        {
+            r.Body["pishnahadeCoin1Name"] = "Offer";
+            r.Body["pishnahadeCoin1Photo1"] = 3;
+            r.Body.SaveInBackground(null);
+        });
+        SceneManager.LoadScene("Meno");
+        Run(0.5f);
+        ui = UiManager.myThis;
+        ui.MyShowBuyCoinAndDiamondPanel(true);
+        Run(0.1f);
+        Click("CoinPack2");
+        Run(0.5f);
+        Assert.Equal(6000, Me.myMoney);
+        ui.MyShowBuyCoinAndDiamondPanel(false);
+        Run(0.1f);
+        ui.MyShowBuyCoinAndDiamondPanel(true);
+        Click("CoinOffer1");
+        Run(0.5f);
+        Assert.Equal(13000, Me.myMoney);
+
         Later();
-        Assert.Equal(3500, Me.myMoney);
+        Assert.Equal(13000, Me.myMoney);
     }
 
     [Fact]
@@ -241,6 +265,10 @@ public class ShopTests : GameTest
         Assert.True(ui.mySpetialOfferTutPanel.activeSelf);
         Run(0.5f);
         Assert.StartsWith("47:59:", Object.FindObjectOfType<OfferTimer>().myTimerText.text);
+        // The shop's special offer, seen in the meantime, is the same product: only the one bought grants.
+        ui.MyShowBuyCoinAndDiamondPanel(true);
+        Run(0.1f);
+        ui.MyHideBuyCoinAndDiamondPanel();
 
         Soomla.Store.SoomlaStore.TestAnswerPaid = true;
         Click("PersonalOffer");
@@ -267,15 +295,24 @@ public class ShopTests : GameTest
         Run(0.5f);
         Assert.False(Owned(7));
         Assert.Equal(0, Me.myChar);
+        for (int i = 0; i < 10; i++) chars.MyPreviusChar();
+        Run(0.1f);
+        Assert.Equal(19, chars.myShowChar);
 
+        // In the menu loaded again, the last menu's panel (showing 19) grants nothing.
+        SceneManager.LoadScene("Meno");
+        Run(0.2f);
+        chars = BuyCharPanel.myThis;
+        for (int i = 0; i < 7; i++) chars.MyNextChar();
+        Run(0.1f);
         Soomla.Store.SoomlaStore.TestAnswerPaid = true;
         chars.MyBuyChar();
         Run(0.5f);
         Assert.True(Owned(7));
+        Assert.False(Owned(19));
         Assert.Equal(7, Me.myChar);
         for (int i = 0; i < 10; i++) chars.MyPreviusChar();
         Run(0.1f);
-        Assert.Equal(19, chars.myShowChar);
         chars.MyBuyChar();
         Run(0.5f);
         Assert.True(Owned(19));
