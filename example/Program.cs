@@ -35,6 +35,8 @@ public static class Program
             else if (lines.IsCompleted) break;
             EngineLoop.Step();
         }
+        // As the engine does when the game quits, every object goes (OnDestroy).
+        EngineLoop.Reset();
         return 0;
     }
 

@@ -82,6 +82,11 @@ public partial class Daryaft : MonoBehaviour {
     {
         myAddedAmountAlmas = 5;
         myAddedAmountCoin = 500;
+        MYGamerProperties.myThis.myMoney += myAddedAmountCoin;
+        MYGamerProperties.myThis.myAlmas += myAddedAmountAlmas;
+        PlayFabManager.myThis.MySetUserData("money", MYGamerProperties.myThis.myMoney);
+        PlayFabManager.myThis.MySetUserData("almas", MYGamerProperties.myThis.myAlmas);
+        PlayFabManager.myThis.MyUpdateData();
 
         myDailyHeaderText.text = "¾ºHp»n ½qÄI]";
         myDailyMainText.text = "Hn ¾§w 5 H²µIt » 500";

@@ -9,6 +9,7 @@ public class LocalNotificationManager : MonoBehaviour
     }
     private void OnDestroy()
     {
+        MySendNotification();
     }
 
     public void MySendNotification()

@@ -264,6 +264,8 @@ public partial class UiManager : MonoBehaviour
 		MYGamerProperties.myThis.myFirstStart = false;
 
 		MyOnUserStateChanged(Alraren.IsRegistered);
+		if (Alraren.IsRegisteredViaStore || Alraren.HasPhoneNumber)
+			Alraren.GetUserState(MyOnUserStateChanged);
     }
 	private static float myLastAdShowTime = -600;
 

@@ -215,24 +215,47 @@ public class ExtrasTests : GameTest
         Assert.Equal((0, 0, 1), (ShopManager.myThis.myToop[5].myGheymat, ShopManager.myThis.myToop[6].myGheymat, Me.myDialogBuyed[1]));
         Assert.True(MYCharacters.myThis.myCharsInfo[20].myBuyed);
         Assert.True(ui.myDaryaft.myDailyPanel.activeSelf);
+        Assert.Equal((1500, 15), (Me.myMoney, Me.myAlmas));
 
         ShopPanelManager.myThis.MyShowPanel(2);
         Run(0.1f);
         UnityEngine.EventSystems.Pointer.Click(Scenes.Find("BuyBall5"));
-        Assert.Equal((10, 10, 5), (Me.myAlmas, Me.myToopsTedad[5], Me.myToop));
+        Assert.Equal((15, 10, 5), (Me.myAlmas, Me.myToopsTedad[5], Me.myToop));
 
+        // The menu's start asks the server: none more that day, one on a new day, saved.
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Meno");
+        Run(0.5f);
+        Assert.Equal(1500, Me.myMoney);
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("AlrarenLastReward", DateTime.UtcNow.DayOfYear - 1);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Meno");
+        Run(0.5f);
+        Assert.True(UiManager.myThis.myDaryaft.myDailyPanel.activeSelf && UiManager.myThis.myUnSubscribeButton.activeSelf);
+        Assert.Equal((2000, 20), (Me.myMoney, Me.myAlmas));
+        Assert.Equal((2000, 20), (AccountTests.Saved().Get<int>("money"), AccountTests.Saved().Get<int>("almas")));
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Meno");
+        Run(0.5f);
+        Assert.Equal(2000, Me.myMoney);
+
+        // The subscription server cancels the subscription it holds.
+        UiManager.myThis.MyUnSubscribe();
+        Run(0.1f);
+        Assert.False(Alraren.IsRegistered);
+        UiManager.myThis.MyCloseMessage();
+        RunUntil(() => EngineLoop.ActiveScene == "GetPhone");
         bool? subscribed = null;
         Alraren.GetUserState(s => subscribed = s);
-        Assert.True(subscribed);
-        Assert.True(EngineLoop.RunUntil(() => !Alraren.Instance.waitOverlay.activeSelf, 1200));
-        Assert.True(ui.myMessagePanel.activeSelf);
+        Run(0.1f);
+        Assert.False(subscribed);
+        Assert.Empty(EngineLoop.Exceptions);
     }
 
     [Fact]
-    public void TheReminderSchedulesFourNotifications()
+    public void LeavingTheMenuSchedulesFourReminders()
     {
         Menu();
-        Object.FindObjectOfType<LocalNotificationManager>().MySendNotification();
+        Assert.Empty(LocalNotification.Scheduled);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Meno");
+        Run(0.1f);
         Assert.Equal(new long[] { 21600, 108000, 604800, 1209600 }, LocalNotification.Scheduled.Select(n => n.Delay));
         Assert.Equal(4, LocalNotification.Scheduled.Select(n => n.Id).Distinct().Count());
     }
@@ -292,11 +315,18 @@ public class ExtrasTests : GameTest
         new BacktoryQuery("Game").FindInBackground(r => games = r.Body);
         Run(0.1f);
         Assert.Contains(games, g => (string)g["firstPlayer"] == "dan");
-        Assert.Equal(2, games.Count);
+        Assert.Equal(3, games.Count);
         Run(45);
         new BacktoryQuery("Game").FindInBackground(r => games = r.Body);
         Run(0.1f);
-        Assert.Single(games);
+        Assert.Equal(2, games.Count);
+        TextWriter console = System.Console.Out;
+        var log = new StringWriter();
+        System.Console.SetOut(log);
+        tools.MyReadData();
+        Run(0.1f);
+        System.Console.SetOut(console);
+        Assert.Contains("Reza", log.ToString());
 
         DateTime? time = null;
         MYDateTime.myThis.GetTimeBacktory(t => time = t, e => { });

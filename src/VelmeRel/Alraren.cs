@@ -143,6 +143,7 @@ namespace VelmeRel
 
         void GiveReward(int days)
         {
+            WorldTime.GetTime(today => LastRewardDay = today.DayOfYear);
             if (OnReward != null)
                 OnReward(1);
         }

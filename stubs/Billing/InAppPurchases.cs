@@ -1,5 +1,6 @@
 // Stand-in for the operator's in-app purchase (subscription billing) library.
 // These machines reach no billing service, so a request answers unpaid; only a test may set TestAnswerPaid.
+// A paid subscription is held by the subscription server's stand-in (SubscriptionServer).
 using System;
 using UnityEngine;
 
@@ -25,11 +26,16 @@ public class InAppPurchases
     public void RequestInAppPurchase(int index, Action<int, bool, string> callback)
     {
         bool paid = TestAnswerPaid;
+        string token = Guid.NewGuid().ToString("N");
+        if (paid)
+        {
+            SubscriptionServer.Sell(token);
+        }
         EngineLoop.Post(() =>
         {
             if (callback != null)
             {
-                callback(index, paid, paid ? Guid.NewGuid().ToString("N") : "cancelled");
+                callback(index, paid, paid ? token : "cancelled");
             }
         });
     }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's WWW: a real HTTP GET run in the background. A coroutine that yields it
 // waits until it is done; a failed request (no network, a timeout, an error status) leaves its message in error.
+// The subscription server's host is answered in this process by its stand-in (SubscriptionServer).
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -18,6 +19,13 @@ namespace UnityEngine
 
         public WWW(string url)
         {
+            Uri uri = new Uri(url);
+            if (uri.Host == SubscriptionServer.Host)
+            {
+                text = SubscriptionServer.Answer(uri);
+                done = true;
+                return;
+            }
             Task.Run(() => Fetch(url));
         }
 
