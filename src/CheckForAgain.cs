@@ -15,6 +15,7 @@ public class CheckForAgain : MonoBehaviour {
             {
                 MatchMakerUI.myThis.myNLM.MyRestartGameJoin();
             }
+            MYGamerProperties.myThis.myRestartGameName = string.Empty;
         }
 	}
 }

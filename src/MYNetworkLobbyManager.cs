@@ -185,6 +185,11 @@ public partial class MYNetworkLobbyManager : NetworkLobbyManager
         // out.
         Invoke("MyBackToMeno", 90f);
         myTimeToSetPlayerInGame = 1;
+        // A card's join after backing out (MyCancelConnecting) starts the matchmaker again.
+        if (myThis.matchMaker == null)
+        {
+            myThis.StartMatchMaker();
+        }
         myThis.matchMaker.JoinMatch(myMatch.networkId, string.Empty, string.Empty, string.Empty, 0, 0, MyOnMatchJoined);
 
     }
@@ -212,11 +217,11 @@ public partial class MYNetworkLobbyManager : NetworkLobbyManager
     public void MyCreateRoom()
     {
         PlayFabManager.myThis.MyGetFake(myZaminNum);
-        // Field order matters: MyOnMatchList reads fields 0, 1 and 2 by position. Stats use the
-        // selected character index.
-        myRoomName = myZaminNum + ":" + MYGamerProperties.myThis.myLevel + ":" + MYGamerProperties.myThis.myName + ":" + MYGamerProperties.myThis.myTeam+":"
-            + PlayFabManager.myThis.myUser.Username+":"+ MYGamerProperties.myThis.myGhodrat[MYGamerProperties.myThis.myChar]+":"+ MYGamerProperties.myThis.mySpeed[MYGamerProperties.myThis.myChar]
-            +":"+ MYGamerProperties.myThis.myDeghat[MYGamerProperties.myThis.myChar] + ":"+ MYGamerProperties.myThis.myChar;
+        // Field order matters: MyOnMatchList reads fields 0, 1 and 2 by position, the opponent cards
+        // (CharUIMenoManger) 1 and 3 to 12. Stats use the selected character index.
+        myRoomName = myZaminNum + ":" + MYGamerProperties.myThis.myLevel + ":" + MYGamerProperties.myThis.myName + ":" + MYGamerProperties.myThis.myName + ":" + MYGamerProperties.myThis.myTeam+":"
+            + PlayFabManager.myThis.myUser.Username+":"+ MYGamerProperties.myThis.myCap+":"+ MYGamerProperties.myThis.myGhodrat[MYGamerProperties.myThis.myChar]+":"+ MYGamerProperties.myThis.mySpeed[MYGamerProperties.myThis.myChar]
+            +":"+ MYGamerProperties.myThis.myDeghat[MYGamerProperties.myThis.myChar] + ":"+ MYGamerProperties.myThis.myNumberOfGame + ":"+ MYGamerProperties.myThis.myNumberOfWins + ":"+ MYGamerProperties.myThis.myChar;
         myTimeToSetPlayerInGame = 0.1f;
         // Room size 2 and advertised publicly.
         myThis.matchMaker.CreateMatch(myRoomName, myRoomSize, true, string.Empty, string.Empty, string.Empty, 0, 0, MyOnInternetMatchCreate);

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using UnityEngine.Networking.Match;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class OnlineTests : GameTest
@@ -136,6 +137,21 @@ public class OnlineTests : GameTest
         RunUntil(() => EngineLoop.ActiveScene == "Meno", 2);
         Assert.False(NetworkServer.active);
         Assert.Equal(800, Me.myMoney);
+
+        // A rematch with a player on another phone: this phone hosts it once, for the fee; the next menu load starts none.
+        ChooseGround(0);
+        RunUntil(() => Turns != null && Turns.myIsAllowPlay, 80);
+        P(2).myIsFake = false;
+        Turns.RpcMyReStartGame(EngineLoop.ActiveScene);
+        RunUntil(() => EngineLoop.ActiveScene == "Meno" && UiManager.myThis != null, 5);
+        Run(0.5f);
+        Assert.True(NetworkServer.active);
+        Assert.Equal(600, Me.myMoney);
+        MatchMakerUI.myThis.MyCancelConnecting();
+        SceneManager.LoadScene("Meno");
+        Run(0.5f);
+        Assert.False(NetworkServer.active);
+        Assert.Equal(600, Me.myMoney);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -215,7 +231,7 @@ public class OnlineTests : GameTest
     static MatchInfo Room(int ground, int level, string name, uint size = 2)
     {
         MatchInfo made = null;
-        Other.CreateMatch(ground + ":" + level + ":" + name + ":0:Gst1:5:5:5:2", size, true, "", "", "", 0, 0, (ok, e, info) => made = info);
+        Other.CreateMatch(ground + ":" + level + ":" + name + ":" + name + ":1:Gst1:237:5:6:7:20:12:2", size, true, "", "", "", 0, 0, (ok, e, info) => made = info);
         Run(0.1f);
         return made;
     }
@@ -263,12 +279,42 @@ public class OnlineTests : GameTest
         Assert.Equal(750, Me.myMoney);
         Assert.Equal(1, Me.myNumberOfGame);
         string mine = Listed().Single(n => n.StartsWith("1:0:" + Me.myName + ":"));
+        string[] f = mine.Split(':');
+        Assert.Equal(new[] { Me.myName, Me.myTeam + "", Me.myCap + "", "0", "0", Me.myChar + "" }, new[] { f[3], f[4], f[6], f[10], f[11], f[12] });
         Run(10);
         Assert.Equal(1000, Me.myMoney);
         Assert.DoesNotContain(mine, Listed());
         RunUntil(() => Turns != null && Turns.myIsAllowPlay, 60);
         Assert.True(P(2).myIsFake);
         Assert.Equal("Zamin2", EngineLoop.ActiveScene);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void OpponentCardsShowTheListedHostsAndACardJoinsItsRoomForTheFeeAlsoAfterBackingOut()
+    {
+        ToMenuOnline();
+        MatchInfo sara = Room(1, 4, "Sara");
+        Room(1, 2, "Nima");
+        ChooseGround(1);
+        RunUntil(() => NetworkClient.active, 10);
+        Assert.Equal(750, Me.myMoney);
+        MatchMakerUI.myThis.MyCancelConnecting();
+        Assert.False(NetworkClient.active || Loading.activeSelf);
+
+        Program.Run("call OpponentCharManager.MyShowOpponents");
+        CharUIMenoManger card = OpponentCharManager.myThis.myOpponentIcons[0].GetComponent<CharUIMenoManger>();
+        Assert.True(card.gameObject.activeSelf && OpponentCharManager.myThis.myOpponentIcons[1].activeSelf);
+        Assert.Equal(("Sara", "4", "7", "3", "2", "12", "8", "250"), (card.myNameText.text, card.myLevelText.text, card.myBoronzText.text,
+            card.myNoghreText.text, card.myGoldText.text, card.myWinText.text, card.myLooseText.text, card.myGheymatText.text));
+        Assert.Same(card.myTeamImages[1], card.myTeamImage.sprite);
+        Assert.True(card.transform.GetChild(2).gameObject.activeSelf && !card.transform.GetChild(0).gameObject.activeSelf);
+        Assert.Equal((0.5f, 0.6f, 0.7f), (card.myGhodratSlider.value, card.mySoratSlider.value, card.myDeghatSlider.value));
+
+        card.MyClickOnJoinRoomOnlineButton();
+        RunUntil(() => NetworkClient.active, 5);
+        Assert.Equal(sara.networkId, MYNetworkLobbyManager.myThis.matchInfo.networkId);
+        Assert.Equal(500, Me.myMoney);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
