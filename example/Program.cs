@@ -89,7 +89,7 @@ public static class Program
         Type type = Scenes.Type(target.Substring(0, dot));
         object obj = Scenes.Component(target.Substring(0, dot));
         MethodInfo method = (obj?.GetType() ?? type).GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy)
-            .First(m => m.Name == target.Substring(dot + 1) && Scenes.Reachable(m.DeclaringType) && m.GetParameters().Length >= args.Length
+            .First(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length >= args.Length
                 && m.GetParameters().Skip(args.Length).All(p => p.HasDefaultValue));
         object[] values = method.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
         object result = method.Invoke(method.IsStatic ? null : obj, values);

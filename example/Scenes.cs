@@ -169,10 +169,10 @@ public static partial class Scenes
         ?? typeof(Object).Assembly.GetTypes().FirstOrDefault(t => (t.Name == name || t.FullName == name) && Reachable(t))
         ?? throw new ArgumentException("no class " + name);
 
-    // What a player reaches: the game's classes, the engine's and the phone that the game opens; the other
-    // stand-ins' switches (a purchase paid, an ad available, the backend failing) are for tests alone.
+    // What a player reaches: all but the stand-ins of outside libraries, whose switches (a purchase paid, an ad
+    // available, the backend failing) are for tests alone; of those, the engine's and the phone that the game opens.
     public static bool Reachable(Type t) =>
-        t.Assembly == game || (t.Namespace ?? "").StartsWith("UnityEngine") || t == typeof(GlimGames.Phone) || t == typeof(SytaVel.Phone);
+        t.Assembly != typeof(Object).Assembly || (t.Namespace ?? "").StartsWith("UnityEngine") || t == typeof(GlimGames.Phone) || t == typeof(SytaVel.Phone);
 
     public static MemberInfo Member(Type t, string name)
     {
