@@ -17,6 +17,18 @@ public class ExtrasTests : GameTest
         Run(0.2f);
     }
 
+    // What the game logs while it does the action and the frames after it.
+    static string Logged(Action action)
+    {
+        TextWriter console = System.Console.Out;
+        var log = new StringWriter();
+        System.Console.SetOut(log);
+        action();
+        Run(0.1f);
+        System.Console.SetOut(console);
+        return log.ToString();
+    }
+
     // A later run on the same data folder: the game started anew.
     static void Later()
     {
@@ -272,13 +284,7 @@ public class ExtrasTests : GameTest
         Run(0.1f);
         Assert.Equal("bob", BacktoryUser.CurrentUser.Username);
 
-        TextWriter console = System.Console.Out;
-        var log = new StringWriter();
-        System.Console.SetOut(log);
-        tools.MyUpdatePassword("wrong", "pw2");
-        Run(0.1f);
-        System.Console.SetOut(console);
-        Assert.Contains("Old password was incorrect.", log.ToString());
+        Assert.Contains("Old password was incorrect.", Logged(() => tools.MyUpdatePassword("wrong", "pw2")));
 
         tools.MyUpdatePassword("pw1", "pw2");
         Run(0.1f);
@@ -320,13 +326,7 @@ public class ExtrasTests : GameTest
         new BacktoryQuery("Game").FindInBackground(r => games = r.Body);
         Run(0.1f);
         Assert.Equal(2, games.Count);
-        TextWriter console = System.Console.Out;
-        var log = new StringWriter();
-        System.Console.SetOut(log);
-        tools.MyReadData();
-        Run(0.1f);
-        System.Console.SetOut(console);
-        Assert.Contains("Reza", log.ToString());
+        Assert.Contains("Reza", Logged(tools.MyReadData));
 
         DateTime? time = null;
         MYDateTime.myThis.GetTimeBacktory(t => time = t, e => { });
