@@ -264,9 +264,16 @@ public partial class UiManager : MonoBehaviour
 		MYGamerProperties.myThis.myFirstStart = false;
 
 		MyOnUserStateChanged(Alraren.IsRegistered);
-		if (Alraren.IsRegisteredViaStore || Alraren.HasPhoneNumber)
-			Alraren.GetUserState(MyOnUserStateChanged);
+		MyCheckUserState();
     }
+
+	void MyCheckUserState()
+	{
+		if (!PlayFabManager.myThis.myFirstRWDataComplete)
+			Invoke("MyCheckUserState", 1);
+		else if (Alraren.IsRegisteredViaStore || Alraren.HasPhoneNumber)
+			Alraren.GetUserState(MyOnUserStateChanged);
+	}
 	private static float myLastAdShowTime = -600;
 
 	void OnEnable()

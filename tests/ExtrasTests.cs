@@ -234,19 +234,20 @@ public class ExtrasTests : GameTest
         UnityEngine.EventSystems.Pointer.Click(Scenes.Find("BuyBall5"));
         Assert.Equal((15, 10, 5), (Me.myAlmas, Me.myToopsTedad[5], Me.myToop));
 
-        // The menu's start asks the server: none more that day, one on a new day, saved.
+        // The menu's start asks the server once the profile is read: none more that day, one on a new day, saved.
         UnityEngine.SceneManagement.SceneManager.LoadScene("Meno");
         Run(0.5f);
         Assert.Equal(1500, Me.myMoney);
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("AlrarenLastReward", DateTime.UtcNow.DayOfYear - 1);
-        UnityEngine.SceneManagement.SceneManager.LoadScene("Meno");
-        Run(0.5f);
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("AlrarenLastReward", DateTime.UtcNow.DayOfYear - 2);
+        Later();
+        Run(1.5f);
         Assert.True(UiManager.myThis.myDaryaft.myDailyPanel.activeSelf && UiManager.myThis.myUnSubscribeButton.activeSelf);
+        UiManager.myThis.myDaryaft.MyHideThis();
         Assert.Equal((2000, 20), (Me.myMoney, Me.myAlmas));
         Assert.Equal((2000, 20), (AccountTests.Saved().Get<int>("money"), AccountTests.Saved().Get<int>("almas")));
-        UnityEngine.SceneManagement.SceneManager.LoadScene("Meno");
-        Run(0.5f);
-        Assert.Equal(2000, Me.myMoney);
+        Later();
+        Run(1.5f);
+        Assert.Equal((2000, 20), (Me.myMoney, Me.myAlmas));
 
         // The subscription server cancels the subscription it holds.
         UiManager.myThis.MyUnSubscribe();

@@ -31,11 +31,12 @@ public abstract class GameTest : IDisposable
 
     protected static void RunUntil(Func<bool> condition, float seconds = 30) => Assert.True(EngineLoop.RunUntil(condition, seconds));
 
-    // Launch past "GetPhone" to the menu, logged in with the profile read.
+    // Launch past "GetPhone" (skipped by a subscriber with a phone number) to the menu, logged in with the profile read.
     protected static void ToMenu()
     {
-        RunUntil(() => EngineLoop.ActiveScene == "GetPhone");
-        VelmeRel.Alraren.IntroDone();
+        RunUntil(() => EngineLoop.ActiveScene == "GetPhone" || EngineLoop.ActiveScene == "Meno");
+        if (EngineLoop.ActiveScene == "GetPhone")
+            VelmeRel.Alraren.IntroDone();
         RunUntil(() => EngineLoop.ActiveScene == "Meno" && PlayFabManager.myThis != null && PlayFabManager.myThis.myFirstRWDataComplete);
     }
 
