@@ -120,7 +120,6 @@ public partial class AddManager : MonoBehaviour
         if(ir.adPlay.plugin.adPlay.checkAdAvailability(true))
         {
             ir.adPlay.plugin.adPlay.showAd(true);
-            SendMessage("MyShowPlusFive");
         }
         else
         {

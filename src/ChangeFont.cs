@@ -14,6 +14,11 @@ public class ChangeFont : MonoBehaviour {
 
     public void MyChangeText(Text myText)
     {
+        // An empty text keeps its font.
+        if (myText.text.Length == 0)
+        {
+            return;
+        }
         if (myText.text[0] >= 'A' && myText.text[0] <= 'Z' || myText.text[0] >= 'a' && myText.text[0] <= 'z')
         {
             myText.font = myEngFont;

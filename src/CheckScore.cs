@@ -39,9 +39,9 @@ public class CheckScore : NetworkBehaviour
 		{
 			if (myRightGoal)
 			{
-				MyGoalScored();
-				// Cancels the pending 5 second reset; MyGoalScored has just queued a 2 second one.
+				// Cancels the pending 5 second reset before MyGoalScored queues its 2 second one.
 				CancelInvoke();
+				MyGoalScored();
 			}
 			else
 			{
@@ -55,8 +55,8 @@ public class CheckScore : NetworkBehaviour
 		{
 			if (myLeftGoal)
 			{
-				MyGoalScored();
 				CancelInvoke();
+				MyGoalScored();
 			}
 			else
 			{

@@ -18,7 +18,7 @@ public class  ChooseZamin : MonoBehaviour, IPointerClickHandler {
 
     private void OnEnable()
     {
-        if (MYGamerProperties.myThis.myMoney > myGheymat)
+        if (MYGamerProperties.myThis.myMoney >= myGheymat)
         {
             myButtonImage.sprite = myNormalButton;
         }
@@ -30,7 +30,7 @@ public class  ChooseZamin : MonoBehaviour, IPointerClickHandler {
 
     public void OnPointerClick(PointerEventData myPointer)
     {
-        if (MYGamerProperties.myThis.myMoney > myGheymat)
+        if (MYGamerProperties.myThis.myMoney >= myGheymat)
         {
             MainMenoSoundManager.myThis.MyPlay(0);
             UiManager.myThis.MyMainMenoShow();

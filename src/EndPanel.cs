@@ -74,7 +74,6 @@ public partial class EndPanel : MonoBehaviour
         myLastLevel = MYGamerProperties.myThis.myLevel;
         myLastMoney = MYGamerProperties.myThis.myMoney;
 
-        PlayFabManager.myThis.MySetUserData("moneyGain", myAddMoneyWin);
         PlayFabManager.myThis.MySetUserData("toop", MYGamerProperties.myThis.myToop);
         PlayFabManager.myThis.MySetUserData("toopsTedad", 0);
 
@@ -105,6 +104,7 @@ public partial class EndPanel : MonoBehaviour
             myAddXp = (myAddXpGoal * myChar.myScore) + myAddXpLoose;
         }
 
+        PlayFabManager.myThis.MySetUserData("moneyGain", myAddMoney);
         PlayFabManager.myThis.MyUpdateData();
 
         MYGamerProperties.myThis.myMoney += myAddMoney;

@@ -14,6 +14,11 @@ public class EtesalText : MonoBehaviour {
         InvokeRepeating("MyAddDot", 2.0f, 2.0f);
     }
 
+    private void OnDisable()
+    {
+        CancelInvoke("MyAddDot");
+    }
+
 
     private void MyAddDot()
     {

@@ -81,7 +81,8 @@ public partial class MYCharacter2 : NetworkBehaviour {
 		myAS = GetComponent<AudioSource> ();
 	}
 	private void Start() {
-		if (myIsFake == true) {
+		// A retried Start (below) schedules these once, when the game parameters are there.
+		if (myIsFake == true && GameParameter.myThis != null) {
 			Invoke ("OnStartLocalPlayer", .1f);
 
 			if (MYGamerProperties.myThis.myShowTutorial == false)
@@ -422,7 +423,7 @@ public partial class MYCharacter2 : NetworkBehaviour {
 		TurnBaseMultiPlayer.myThis.myTurnTime = TurnBaseMultiPlayer.myThis.myTimeToChangeTurnAfterShoot;
 
 		float myX = UnityEngine.Random.Range (-9f, 9f);
-		if (TurnBaseMultiPlayer.myThis.myP1MadCloud == true) {
+		if (TurnBaseMultiPlayer.myThis.myP1MadCloud == true && myPlayerNum == 1) {
 			if (myPlayerNum == 1) {
 				myForce = new Vector3 (myX, UnityEngine.Random.Range (-3f, 3f), 9 - myX);
 				myForce = new Vector3 (myForce.x, myForce.magnitude / -2, myForce.z);
@@ -467,6 +468,7 @@ public partial class MYCharacter2 : NetworkBehaviour {
 	//Cmd
 	[Client]
 	public void MyLostToop(){
+		myLastToop = myToop;
 		if (myIsFake == true) {
 			int myOk = Mathf.FloorToInt ((MYGamerPropertiesOff.myThis.myToopsTedad [MYGamerPropertiesOff.myThis.myToop]) * 1f / ShopManager.myThis.myToopLife [MYGamerPropertiesOff.myThis.myToop]);
 			MYGamerPropertiesOff.myThis.myToopsTedad [MYGamerPropertiesOff.myThis.myToop] = myOk*ShopManager.myThis.myToopLife [MYGamerPropertiesOff.myThis.myToop];

@@ -51,9 +51,6 @@ public class MYDateTime : MonoBehaviour
                 else
                 {
                     error.Invoke(new UnityException("Time Not Availble"));
-                    // The error callback runs first; the throw then happens inside the background
-                    // response handler.
-                    throw new UnityException("Time Not Availble");
                 }
             }
     );

@@ -62,7 +62,7 @@ public class MYHostMigration : NetworkMigrationManager
                 yield break;
             }
         }
-        else
+        else if (TurnBaseMultiPlayer.myThis.myPlayer1 != null && TurnBaseMultiPlayer.myThis.myPlayer2 != null)
         {
             if (!TurnBaseMultiPlayer.myThis.myPlayer1.GetComponent<MYCharacter2>().myLobbyPayerGO.activeSelf)
             {

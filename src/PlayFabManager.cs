@@ -257,7 +257,8 @@ public class PlayFabManager : MonoBehaviour {
         if (PlayerPrefs.HasKey("MyLoginedName"))
         {
             myNewName = PlayerPrefs.GetString("MyLoginedName");
-            MyLoginUser(myNewName);
+            // A guest made before each one had its own password still has the old shared one.
+            MyLoginUser(myNewName, PlayerPrefs.GetString("MyLoginedPassword", "A123456b"));
         }
         else
         {
@@ -311,8 +312,10 @@ public class PlayFabManager : MonoBehaviour {
         });
     }
 
-    public void MyCreateUser(string myUserName, string myPassword = "A123456b")
+    public void MyCreateUser(string myUserName, string myPassword = null)
     {
+        // Each guest gets its own random password, kept on this phone with the name.
+        myPassword = myPassword ?? System.Guid.NewGuid().ToString("N");
         myUser = new BacktoryUser()
         {
             Username = myUserName,
@@ -327,8 +330,9 @@ public class PlayFabManager : MonoBehaviour {
                 myConnectionLost = 0;
 
                 PlayerPrefs.SetString("MyLoginedName", myUserName);
+                PlayerPrefs.SetString("MyLoginedPassword", myPassword);
                 myFirstLogin = true;
-                MyLoginUser(myUserName,"A123456b");
+                MyLoginUser(myUserName, myPassword);
             }
             else
             {
@@ -923,7 +927,7 @@ public class PlayFabManager : MonoBehaviour {
             }
             else
             {
-
+                Invoke("MyReadGameData", 1);
             }
         });
     }
@@ -940,6 +944,7 @@ public class PlayFabManager : MonoBehaviour {
             }
             else
             {
+                Invoke("MyReadWin", 1);
             }
         });
     }
@@ -985,6 +990,8 @@ public class PlayFabManager : MonoBehaviour {
                 }
                 else
                 {
+                    // The failed save keeps its increment, so the one the retry adds is taken back.
+                    myWinBO.Increment(MYGamerProperties.myThis.myTeam == 1 ? "red" : "blue", -1);
                     MyAddWin();
                 }
             }
@@ -1018,6 +1025,7 @@ public class PlayFabManager : MonoBehaviour {
                 }
                 else
                 {
+                    myWinBO.Increment("gameNumber", -1);
                     MyAddGameNumber();
                 }
             }
@@ -1051,6 +1059,7 @@ public class PlayFabManager : MonoBehaviour {
                 }
                 else
                 {
+                    myWinBO.Increment(myName, -1);
                     MyAddBuyNumber(myName);
                 }
             }

@@ -187,6 +187,8 @@ public class PlaySoundMeno : MonoBehaviour
 
     void MyPlayClip(float myShedat, float myPitch, int myClassNum, int myClipNum)
     {
+        if (myAudioClasses.Length == 0 || myAudioClasses[myClassNum].myAudioClips.Length == 0)
+            return;
         if (myAS.isPlaying)
         {
             if (myLastAllowStop)

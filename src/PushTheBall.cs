@@ -240,7 +240,7 @@ public partial class PushTheBall : NetworkBehaviour
     #region Dragging
     public void MyFirstTouchDrag(PointerEventData data)
     {
-        if (myFirstClick)
+        if (myFirstClick && data != null)
         {
             myData1 = data;
             Ray ray = Camera.main.ScreenPointToRay(data.position);
@@ -556,7 +556,7 @@ public partial class PushTheBall : NetworkBehaviour
     /// </summary>
     IEnumerator MyShootAfterAnimation(Vector3 myFrc)
     {
-        if (TurnBaseMultiPlayer.myThis.myP1Mirror)
+        if (TurnBaseMultiPlayer.myThis.myP1Mirror && TurnBaseMultiPlayer.myThis.myIsP1Turn)
         {
             if (TurnBaseMultiPlayer.myThis.myIsP1Turn)
             {

@@ -41,10 +41,10 @@ public class ScrollSnap : MonoBehaviour, IEndDragHandler,IBeginDragHandler {
         }
 
         for (int callerel = 0; callerel < myChildCount; callerel++) {
-            // Item i sits at i/(count-1); the window 1/(count+1) is under half that spacing, so at
-            // most one item matches, and if none matches the last snap target is kept. With 5
-            // items, items are at 0, 0.25, 0.5... with a window of about 0.167.
-            if (Mathf.Abs(mySR.horizontalNormalizedPosition - callerel * (1f / (myChildCount - 1f))) < (1f / (myChildCount + 1f))) {
+            // Item i sits at i/(count-1); the window is half that spacing, so at most one item
+            // matches, and if none matches the last snap target is kept. With 5 items, items are
+            // at 0, 0.25, 0.5... with a window of 0.125.
+            if (Mathf.Abs(mySR.horizontalNormalizedPosition - callerel * (1f / (myChildCount - 1f))) < (0.5f / (myChildCount - 1f))) {
                 myClosest = callerel;
             }
         }

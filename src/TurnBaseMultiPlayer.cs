@@ -158,13 +158,13 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
         {
             if (myPlayer1 == null && myStartedGame)
             {
-                if (!myEndedGame && !myEndOnce)
+                if (!myEndedGame)
                 {
                     myPlayer2.GetComponent<MYCharacter2>().CallRpcMyShowWinPanel(2);
                     myEndOnce = true;
                     yield break;
                 }
-                else if(myEndedGame && !myEndOnce)
+                else if(myEndedGame)
                 {
                     myPlayer2.GetComponent<MYCharacter2>().CallRpcMyShowWinPanel(MyWinner);
                     myEndOnce = true;
@@ -174,13 +174,13 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
             }
             if (myPlayer2 == null && myStartedGame)
             {
-                if (!myEndedGame && !myEndOnce)
+                if (!myEndedGame)
                 {
                     myPlayer1.GetComponent<MYCharacter2>().CallRpcMyShowWinPanel(1);
                     myEndOnce = true;
                     yield break;
                 }
-                else if(myEndedGame && !myEndOnce)
+                else if(myEndedGame)
                 {
                     myPlayer1.GetComponent<MYCharacter2>().CallRpcMyShowWinPanel(MyWinner);
                     myEndOnce = true;
@@ -215,6 +215,11 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
 
         if (!pauseStatus)
 		{
+            // A resume with no pause before it (the call at start-up) has no time away to measure.
+            if (myLastTime == default(System.DateTime))
+            {
+                return;
+            }
             System.TimeSpan span = (System.DateTime.Now - myLastTime);
             double totalSeconds = span.TotalSeconds;
             if (totalSeconds > 20)

@@ -766,7 +766,7 @@ public partial class UiManager : MonoBehaviour
 
 		myInMainMeno = false;
 
-		if(!myConnectPanel)
+		if(!myConnectPanel.activeSelf)
 			myCharCam.SetActive(true);
 
 		if(!PlayerPrefs.HasKey("myIsEndOfShopMenoTutorial"))

@@ -63,6 +63,11 @@ public class AccountTests : GameTest
         Assert.Matches("^Gst[0-9]{8}$", name);
         Assert.Equal(name, PlayerPrefs.GetString("MyLoginedName"));
         Assert.Equal(name, BacktoryUser.CurrentUser.Username);
+        // Each guest has a password of its own: the one all guests once shared is refused.
+        bool shared = true;
+        BacktoryUser.LoginInBackground(name, "A123456b", r => shared = r.Successful);
+        Run(0.1f);
+        Assert.False(shared);
         BacktoryObject saved = Saved();
         Assert.Equal(name, saved["name"]);
         Assert.Equal(1000, saved.Get<int>("money"));
@@ -184,6 +189,26 @@ public class AccountTests : GameTest
         RunUntil(() => PlayFabManager.myThis.myFirstRWDataComplete);
         Assert.Equal(name, PlayerPrefs.GetString("MyLoginedName"));
         Assert.Equal(name, BacktoryUser.CurrentUser.Username);
+    }
+
+    // The title's constants and the team counters, read after the profile, are asked again when the read fails.
+    [Fact]
+    public void AFailingReadOfTheConstantsOrTheTeamCountersIsAskedAgain()
+    {
+        ToMenu();
+        BacktoryServer.Failing = true;
+        Run(0.1f);
+        BacktoryServer.Failing = false;
+        Assert.False(PlayFabManager.myThis.myTitleDataLoaded);
+        RunUntil(() => PlayFabManager.myThis.myTitleDataLoaded, 3);
+        Run(1);
+        int games = 0, after = 0;
+        new BacktoryQuery("TeamScore").GetInBackground("5969e9ea3a430d00011c0a23", r => games = r.Body.Get<int>("gameNumber"));
+        PlayFabManager.myThis.MyAddGameNumber();
+        Run(0.1f);
+        new BacktoryQuery("TeamScore").GetInBackground("5969e9ea3a430d00011c0a23", r => after = r.Body.Get<int>("gameNumber"));
+        Run(0.1f);
+        Assert.Equal(games + 1, after);
     }
 
     [Fact]

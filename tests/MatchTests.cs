@@ -199,6 +199,11 @@ public class MatchTests : GameTest
         At(right);
         Run(0.5f);
         Assert.Equal(1, P(1).myScore);
+        // Once the goal has shown, its halves are cleared: one half alone is no goal and no cheer.
+        Run(2);
+        At(10);
+        At(right);
+        Assert.False(Ball.GetComponent<CheckScore>().myGoalParticle.isPlaying);
         RunUntil(() => !Turns.myIsP1Turn && Turns.myIsAllowPlay, 40);
         IntoTheGoal();
         RunUntil(() => P(2).myScore == 1, 3);
@@ -287,6 +292,21 @@ public class MatchTests : GameTest
         for (int i = 0; i < 40 && !(Turns.myP2BigBall || Turns.myP1MadCloud || Turns.myP1Mirror); i++)
             Turns.SendMessage("MyCheckForPowerUpFake");
         Assert.True(Turns.myP2BigBall || Turns.myP1MadCloud || Turns.myP1Mirror);
+    }
+
+    // Both players under a mad cloud and a mirror: the computer's shot takes only its own.
+    [Fact]
+    public void AMadCloudOrAMirrorWaitsForItsOwnersShot()
+    {
+        StartMatch();
+        RunUntil(() => !Turns.myIsP1Turn && Turns.myIsAllowPlay && P(2).mySituation != 3, 60);
+        Turns.myP1MadCloud = Turns.myP2MadCloud = Turns.myP1Mirror = Turns.myP2Mirror = true;
+        P(2).myAbrImage.SetActive(true);
+        P(2).myDampaeeImage.SetActive(true);
+        RunUntil(() => P(2).mySituation == 3, 30);
+        Run(0.1f);
+        Assert.True(Turns.myP1MadCloud && Turns.myP1Mirror);
+        Assert.False(Turns.myP2MadCloud || Turns.myP2Mirror || P(2).myAbrImage.activeSelf || P(2).myDampaeeImage.activeSelf);
     }
 
     [Fact]
@@ -408,6 +428,10 @@ public class MatchTests : GameTest
         GameObject connect = UiManager.myThis.myConnectPanel;
         connect.SetActive(true);
         Text dots = connect.GetComponentInChildren<Text>();
+        dots.text = string.Empty;
+        Run(4.1f);
+        // A dot every 2 s, also on a panel that has opened before.
+        Assert.Equal("..", dots.text);
         var seen = new System.Collections.Generic.HashSet<string>();
         for (int i = 0; i < 12; i++)
         {
@@ -433,6 +457,13 @@ public class MatchTests : GameTest
         float at = scroll.horizontalNormalizedPosition;
         Run(10);
         Assert.Equal(Math.Round(at * (items - 1)) / (items - 1), scroll.horizontalNormalizedPosition, 3);
+        // Let go a little short of halfway between two balls: the nearer one.
+        Pointer.Down(scroll.gameObject, new Vector2(640, 300));
+        Pointer.Drag(scroll.gameObject, new Vector2(630, 300));
+        scroll.horizontalNormalizedPosition = 1.45f / (items - 1);
+        Pointer.Up(scroll.gameObject, new Vector2(630, 300));
+        Run(10);
+        Assert.Equal(1f / (items - 1), scroll.horizontalNormalizedPosition, 3);
 
         // Choosing a ground shows the fee spent and the loading panel's count-down.
         MYGamerProperties.myThis.myPowerUps[0] = 1;

@@ -83,6 +83,8 @@ public class OnlineTests : GameTest
     public void AShortPauseOrAnOpponentBackInTimeGoesOnButAPauseOverTwentySecondsLoses()
     {
         ToMatch();
+        // The resume that comes at start-up, with no pause before it, is no time away.
+        EngineLoop.Broadcast("OnApplicationPause", false);
         EngineLoop.Broadcast("OnApplicationPause", true);
         EngineLoop.Broadcast("OnApplicationPause", false);
         // The other phone's pause and return reach this phone as RPCs on this player's figure.

@@ -60,7 +60,13 @@ namespace VelmeRel
             {
                 string val = www.text;
                 string s = val;
-                long lsong = Convert.ToInt64(s);
+                long lsong;
+                if (!long.TryParse(s, out lsong))
+                {
+                    if (onError != null)
+                        onError(s);
+                    yield break;
+                }
                 time = new DateTime(1970, 1, 1).AddSeconds(lsong);
                 lastFetchedTime = time;
                 localFetchingTime = DateTime.Now;
