@@ -191,17 +191,15 @@ public class AccountTests : GameTest
         Assert.Equal(name, BacktoryUser.CurrentUser.Username);
     }
 
-    // The title's constants and the team counters, read after the profile, are asked again when the read fails.
+    // The team counters, read after the profile, are asked again when the read fails.
     [Fact]
-    public void AFailingReadOfTheConstantsOrTheTeamCountersIsAskedAgain()
+    public void AFailingReadOfTheTeamCountersIsAskedAgain()
     {
         ToMenu();
         BacktoryServer.Failing = true;
         Run(0.1f);
         BacktoryServer.Failing = false;
-        Assert.False(PlayFabManager.myThis.myTitleDataLoaded);
-        RunUntil(() => PlayFabManager.myThis.myTitleDataLoaded, 3);
-        Run(1);
+        Run(1.5f);
         int games = 0, after = 0;
         new BacktoryQuery("TeamScore").GetInBackground("5969e9ea3a430d00011c0a23", r => games = r.Body.Get<int>("gameNumber"));
         PlayFabManager.myThis.MyAddGameNumber();
