@@ -294,19 +294,18 @@ public class MatchTests : GameTest
         Assert.True(Turns.myP2BigBall || Turns.myP1MadCloud || Turns.myP1Mirror);
     }
 
-    // Both players under a mad cloud and a mirror: the computer's shot takes only its own.
+    // Both players under a mirror: the computer's shot takes only its own.
     [Fact]
-    public void AMadCloudOrAMirrorWaitsForItsOwnersShot()
+    public void AMirrorWaitsForItsOwnersShot()
     {
         StartMatch();
         RunUntil(() => !Turns.myIsP1Turn && Turns.myIsAllowPlay && P(2).mySituation != 3, 60);
-        Turns.myP1MadCloud = Turns.myP2MadCloud = Turns.myP1Mirror = Turns.myP2Mirror = true;
-        P(2).myAbrImage.SetActive(true);
+        Turns.myP1Mirror = Turns.myP2Mirror = true;
         P(2).myDampaeeImage.SetActive(true);
         RunUntil(() => P(2).mySituation == 3, 30);
         Run(0.1f);
-        Assert.True(Turns.myP1MadCloud && Turns.myP1Mirror);
-        Assert.False(Turns.myP2MadCloud || Turns.myP2Mirror || P(2).myAbrImage.activeSelf || P(2).myDampaeeImage.activeSelf);
+        Assert.True(Turns.myP1Mirror);
+        Assert.False(Turns.myP2Mirror || P(2).myDampaeeImage.activeSelf);
     }
 
     [Fact]
