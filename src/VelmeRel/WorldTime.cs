@@ -60,13 +60,7 @@ namespace VelmeRel
             {
                 string val = www.text;
                 string s = val;
-                long lsong;
-                if (!long.TryParse(s, out lsong))
-                {
-                    if (onError != null)
-                        onError(s);
-                    yield break;
-                }
+                long lsong = Convert.ToInt64(s);
                 time = new DateTime(1970, 1, 1).AddSeconds(lsong);
                 lastFetchedTime = time;
                 localFetchingTime = DateTime.Now;
