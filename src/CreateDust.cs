@@ -53,8 +53,8 @@ public partial class CreateDust : NetworkBehaviour
 			{
 				// Contact normals point out of the surface, so the dust spawns 0.3 units off the
 				// hit point and aims along the normal.
-				Vector3 myholderVec3 = MyC.contacts [0].point+MyC.contacts [0].normal*0.3f;
-				Vector3 myholderVec2 = MyC.contacts [0].normal;
+				Vector3 myDustPosition = MyC.contacts [0].point+MyC.contacts [0].normal*0.3f;
+				Vector3 myHitNormal = MyC.contacts [0].normal;
 
 
 				// Square root damps the spread: speed 16 gives 4 * 2.5 = 10.
@@ -64,8 +64,8 @@ public partial class CreateDust : NetworkBehaviour
 				if (!myDustParticleSystem.isPlaying)
 				{
 					myDustParticleSystem.Stop ();
-					myDustParticleTrans.transform.position = myholderVec3;
-					myDustParticleTrans.rotation = Quaternion.LookRotation(myholderVec2);
+					myDustParticleTrans.transform.position = myDustPosition;
+					myDustParticleTrans.rotation = Quaternion.LookRotation(myHitNormal);
 					myDustParticleSystem.startSpeed = myPsPower;
 
 					myDustParticleSystem.Play();

@@ -629,42 +629,42 @@ public partial class MYCharacter2 : NetworkBehaviour {
 		myBallRB.angularVelocity = Vector3.zero;
 	}
 
-	public void MyCallCmdMyUsePower(string myCharName ,int myPower) {
+	public void MyCallCmdMyUsePower(string myPlayerNumText ,int myPower) {
 		if (isLocalPlayer == true)
-			CmdMyUsePower (myCharName, myPower);
+			CmdMyUsePower (myPlayerNumText, myPower);
 		else if (myIsFake == true)
-			CmdMyUsePower (myCharName, myPower);
+			CmdMyUsePower (myPlayerNumText, myPower);
 	}
 
 	//Cmd
 	[Command]
-	public void CmdMyUsePower(string myCharName, int myPower) {
-		RpcMyUsePower (myCharName, myPower,UnityEngine.Random.Range(0,3)-1);
+	public void CmdMyUsePower(string myPlayerNumText, int myPower) {
+		RpcMyUsePower (myPlayerNumText, myPower,UnityEngine.Random.Range(0,3)-1);
 	}
 	[ClientRpc]
-	public void RpcMyUsePower(string myCharName,int myPower,int myWindPower) {
+	public void RpcMyUsePower(string myPlayerNumText,int myPower,int myWindDirection) {
 		if (myPower == 1) {
-			if ("1" == myCharName) {
+			if ("1" == myPlayerNumText) {
 				TurnBaseMultiPlayer.myThis.myP1Hidden = true;
-			} else if ("2" == myCharName) {
+			} else if ("2" == myPlayerNumText) {
 				TurnBaseMultiPlayer.myThis.myP2Hidden = true;
 			}
 			TurnBaseMultiPlayer.myThis.MyChangeBallSetting (0);
 		} 
 
 		if (myPower == 2) {
-			if ("1" == myCharName) {
+			if ("1" == myPlayerNumText) {
 				TurnBaseMultiPlayer.myThis.myP1Flesh = true;
-			} else if ("2" == myCharName) {
+			} else if ("2" == myPlayerNumText) {
 				TurnBaseMultiPlayer.myThis.myP2Flesh = true;
 			}
 			TurnBaseMultiPlayer.myThis.MyChangeBallSetting(0);
 		}
 
 		if (myPower == 3) {
-			if ("1" == myCharName) {
+			if ("1" == myPlayerNumText) {
 				TurnBaseMultiPlayer.myThis.myP1Banana = true;
-			} else if ("2" == myCharName) {
+			} else if ("2" == myPlayerNumText) {
 				TurnBaseMultiPlayer.myThis.myP2Banana = true;
 			}
 		}
@@ -677,40 +677,40 @@ public partial class MYCharacter2 : NetworkBehaviour {
 		}
 
 		if (myPower == 5) {
-			if (myWindPower >= 0) {
+			if (myWindDirection >= 0) {
 				GameParameter.myThis.myWindImage.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
 				GameParameter.myThis.myWindImage.SetActive (true);
 			} else {
 				GameParameter.myThis.myWindImage.GetComponent<RectTransform> ().localScale = new Vector3 (-1, 1, 1);
 				GameParameter.myThis.myWindImage.SetActive (true);
 			}
-			Wind.myThis.MyWindOn (myWindPower);
+			Wind.myThis.MyWindOn (myWindDirection);
 		}
 
 		if (myPower == 6) {
-			if ("1" == myCharName) {
+			if ("1" == myPlayerNumText) {
 				TurnBaseMultiPlayer.myThis.myP1BigBall = true;
-			} else if ("2" == myCharName) {
+			} else if ("2" == myPlayerNumText) {
 				TurnBaseMultiPlayer.myThis.myP2BigBall = true;
 			}
 			TurnBaseMultiPlayer.myThis.MyChangeBallSetting (1);
 		}
 
 		if (myPower == 7) {
-			if ("1" == myCharName) {
+			if ("1" == myPlayerNumText) {
 				TurnBaseMultiPlayer.myThis.myP1LittleBall = true;
-			} else if ("2" == myCharName) {
+			} else if ("2" == myPlayerNumText) {
 				TurnBaseMultiPlayer.myThis.myP2LittleBall = true;
 			}
 			TurnBaseMultiPlayer.myThis.MyChangeBallSetting (1);
 		}
 
 		if (myPower == 8) {
-			if ("1" == myCharName) {
+			if ("1" == myPlayerNumText) {
 				TurnBaseMultiPlayer.myThis.myP2MadCloud = true;
 				TurnBaseMultiPlayer.myThis.myPlayer2.GetComponent<MYCharacter2> ().myAbrImage.SetActive (true);
 				TurnBaseMultiPlayer.myThis.myPlayer2.GetComponent<MYCharacter2> ().MyPlaySound (1,1f);
-			} else if ("2" == myCharName) {
+			} else if ("2" == myPlayerNumText) {
 				TurnBaseMultiPlayer.myThis.myP1MadCloud = true;
 				TurnBaseMultiPlayer.myThis.myPlayer1.GetComponent<MYCharacter2> ().myAbrImage.SetActive (true);
 				TurnBaseMultiPlayer.myThis.myPlayer1.GetComponent<MYCharacter2> ().MyPlaySound (1,1f);
@@ -718,11 +718,11 @@ public partial class MYCharacter2 : NetworkBehaviour {
 		}
 
 		if (myPower == 9) {
-			if ("1" == myCharName) {
+			if ("1" == myPlayerNumText) {
 				TurnBaseMultiPlayer.myThis.myP2Mirror = true;
 				TurnBaseMultiPlayer.myThis.myPlayer2.GetComponent<MYCharacter2> ().myDampaeeImage.SetActive (true);
 				TurnBaseMultiPlayer.myThis.myPlayer2.GetComponent<MYCharacter2> ().MyPlaySound (2,1f);
-			} else if ("2" == myCharName) {
+			} else if ("2" == myPlayerNumText) {
 				TurnBaseMultiPlayer.myThis.myP1Mirror = true;
 				TurnBaseMultiPlayer.myThis.myPlayer1.GetComponent<MYCharacter2> ().myDampaeeImage.SetActive (true);
 				TurnBaseMultiPlayer.myThis.myPlayer1.GetComponent<MYCharacter2> ().MyPlaySound (2,1f);
@@ -730,9 +730,9 @@ public partial class MYCharacter2 : NetworkBehaviour {
 		}
 
 		if (myPower == 10) {
-			if ("1" == myCharName) {
+			if ("1" == myPlayerNumText) {
 				GameParameter.myThis.myGrandpa.SetActive (true);
-			} else if ("2" == myCharName) {
+			} else if ("2" == myPlayerNumText) {
 				GameParameter.myThis.myGrandpa.SetActive (true);
 			}
 		}

@@ -19,9 +19,9 @@ public class MYDateTime : MonoBehaviour
     public DateTime GetNISTDate(bool convertToLocalTime)
     {
         DateTime date = DateTime.Now;
-        GetTimeBacktory(Time => {
-            Debug.Log(Time);
-            date = Time;
+        GetTimeBacktory(serverTime => {
+            Debug.Log(serverTime);
+            date = serverTime;
         }, error => {
         });
         return date;

@@ -71,22 +71,22 @@ public class MYGamerProperties : MonoBehaviour
     /// </summary>
     public int MyGetLevel()
     {
-        int z = MYCharacters.myThis.myXpToLevelUp.Length - 1;
+        int myNewLevel = MYCharacters.myThis.myXpToLevelUp.Length - 1;
         for (int i = 0; i < MYCharacters.myThis.myXpToLevelUp.Length; i++)
         {
             if (myXp < MYCharacters.myThis.myXpToLevelUp[i])
             {
-                z = i - 1;
+                myNewLevel = i - 1;
                 if (myXp > MYCharacters.myThis.myXpToLevelUp[MYCharacters.myThis.myXpToLevelUp.Length - 1])
                 {
-                    myXp = MYCharacters.myThis.myXpToLevelUp[z];
+                    myXp = MYCharacters.myThis.myXpToLevelUp[myNewLevel];
                 }
                 break;
             }
         }
-        myLevel = z;
+        myLevel = myNewLevel;
 
-        return z;
+        return myNewLevel;
     }
 
 }

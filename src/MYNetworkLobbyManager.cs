@@ -135,23 +135,23 @@ public partial class MYNetworkLobbyManager : NetworkLobbyManager
             MyCreateRoom();
             return;
         }
-        foreach (var a in myMatchList)
+        foreach (var myRoom in myMatchList)
         {
-            if (a.name.Split(':')[0] != myZaminNum.ToString())
+            if (myRoom.name.Split(':')[0] != myZaminNum.ToString())
             {
 
                 continue;
             }
-            if (a.name.Split(':')[2] == MYGamerProperties.myThis.myName)
+            if (myRoom.name.Split(':')[2] == MYGamerProperties.myThis.myName)
             {
                 continue;
             }
             // This branch is empty, so a level gap larger than 5 still lets the match through.
-            if (Mathf.Abs(int.Parse(a.name.Split(':')[1]) - MYGamerProperties.myThis.myLevel) > 5)
+            if (Mathf.Abs(int.Parse(myRoom.name.Split(':')[1]) - MYGamerProperties.myThis.myLevel) > 5)
             {
             }
 
-            myOpponents.Add(a);
+            myOpponents.Add(myRoom);
         }
 
         if (myOpponents.Count > 0)
@@ -160,11 +160,11 @@ public partial class MYNetworkLobbyManager : NetworkLobbyManager
             // Chooses the room whose host level is lowest; on ties the earlier one in the list
             // wins.
             MatchInfoSnapshot myBest = myOpponents[0];
-            foreach (var b in myOpponents)
+            foreach (var myOpponent in myOpponents)
             {
-                if (int.Parse(b.name.Split(':')[1]) < int.Parse(myBest.name.Split(':')[1]))
+                if (int.Parse(myOpponent.name.Split(':')[1]) < int.Parse(myBest.name.Split(':')[1]))
                 {
-                    myBest = b;
+                    myBest = myOpponent;
                 }
             }
 
@@ -198,7 +198,7 @@ public partial class MYNetworkLobbyManager : NetworkLobbyManager
     /// A failed join falls back to creating a room, so the fee is charged only once, in whichever
     /// callback succeeds.
     /// </summary>
-    private void MyOnMatchJoined(bool mySuccess, string extendedInfo, MatchInfo myMatchList)
+    private void MyOnMatchJoined(bool mySuccess, string extendedInfo, MatchInfo matchInfo)
     {
         if (!mySuccess)
         {
@@ -211,7 +211,7 @@ public partial class MYNetworkLobbyManager : NetworkLobbyManager
         MYGamerProperties.myThis.myNumberOfGame++;
         PlayFabManager.myThis.MySetUserData("myNumberOfGame", MYGamerProperties.myThis.myNumberOfGame);
         PlayFabManager.myThis.MyUpdateData();
-        base.OnMatchJoined(mySuccess, extendedInfo, myMatchList);
+        base.OnMatchJoined(mySuccess, extendedInfo, matchInfo);
     }
 
     public void MyCreateRoom()

@@ -30,9 +30,9 @@ public class MYPowerManager : NetworkBehaviour
     /// Despite the name, this takes almas, not money. It sets the coin text to the almas balance
     /// and saves it to the profile.
     /// </summary>
-    void MySubtractMoneyText(int myAddMoney)
+    void MySubtractMoneyText(int myCost)
     {
-        MYGamerProperties.myThis.myAlmas = MYGamerProperties.myThis.myAlmas - myAddMoney;
+        MYGamerProperties.myThis.myAlmas = MYGamerProperties.myThis.myAlmas - myCost;
         myCoinText.text = MYGamerProperties.myThis.myAlmas.ToString("N0");
         PlayFabManager.myThis.MySetUserData("almas", MYGamerProperties.myThis.myAlmas);
         myCoinGO.Play("On");

@@ -47,9 +47,9 @@ public class MYHostMigration : NetworkMigrationManager
     }
     IEnumerator MyCheckInternetConnection()
     {
-        WWW fl = new WWW("http://google.com");
-        yield return fl;
-        if (fl.error != null)
+        WWW myWww = new WWW("http://google.com");
+        yield return myWww;
+        if (myWww.error != null)
         {
             if (TurnBaseMultiPlayer.myThis.myPlayer2 != null)
             {

@@ -168,7 +168,7 @@ public partial class MySlotMathiManager : MonoBehaviour
         int myI = 0;
 
         int myR = 0;
-        int myMyLasbast=0;
+        int myLastPower=0;
 
         if (!myLKeepBool)
         {
@@ -179,8 +179,8 @@ public partial class MySlotMathiManager : MonoBehaviour
             }
             for (myI = 0; myI <= myR; myI++)
             {
-                myMyLasbast = ((myI % myLL) + 1);
-                myPowerLImage.sprite = MYCharacters.myThis.myPowersImages[myMyLasbast];
+                myLastPower = ((myI % myLL) + 1);
+                myPowerLImage.sprite = MYCharacters.myThis.myPowersImages[myLastPower];
 
                 if (!myCKeepBool)
                     myPowerCImage.sprite = MYCharacters.myThis.myPowersImages[((myI + 2) % myLL) + 1];
@@ -188,7 +188,7 @@ public partial class MySlotMathiManager : MonoBehaviour
                     myPowerRImage.sprite = MYCharacters.myThis.myPowersImages[((myI + 4) % myLL) + 1];
                 yield return new WaitForSecondsRealtime(0.02f);
             }
-            MYGamerProperties.myThis.myPowerUps[0] = myMyLasbast;
+            MYGamerProperties.myThis.myPowerUps[0] = myLastPower;
             myAS.clip = myStopSpiningAC;
             myAS.Play();
         }
@@ -205,14 +205,14 @@ public partial class MySlotMathiManager : MonoBehaviour
 
             for (myI = 0; myI <= myR; myI++)
             {
-                myMyLasbast = ((myI % myLL) + 1);
-                myPowerCImage.sprite = MYCharacters.myThis.myPowersImages[myMyLasbast];
+                myLastPower = ((myI % myLL) + 1);
+                myPowerCImage.sprite = MYCharacters.myThis.myPowersImages[myLastPower];
 
                 if (!myRKeepBool)
                     myPowerRImage.sprite = MYCharacters.myThis.myPowersImages[((myI + 2) % myLL) + 1];
                 yield return new WaitForSecondsRealtime(0.02f);
             }
-            MYGamerProperties.myThis.myPowerUps[1] = myMyLasbast;
+            MYGamerProperties.myThis.myPowerUps[1] = myLastPower;
             myAS.clip = myStopSpiningAC;
             myAS.Play();
         }
@@ -229,11 +229,11 @@ public partial class MySlotMathiManager : MonoBehaviour
 
             for (myI = 0; myI <= myR; myI++)
             {
-                myMyLasbast = ((myI % myLL) + 1);
-                myPowerRImage.sprite = MYCharacters.myThis.myPowersImages[myMyLasbast];
+                myLastPower = ((myI % myLL) + 1);
+                myPowerRImage.sprite = MYCharacters.myThis.myPowersImages[myLastPower];
                 yield return new WaitForSecondsRealtime(0.02f);
             }
-            MYGamerProperties.myThis.myPowerUps[2] = myMyLasbast;
+            MYGamerProperties.myThis.myPowerUps[2] = myLastPower;
             myAS.clip = myStopSpiningAC;
             myAS.Play();
         }
@@ -359,13 +359,13 @@ public partial class MySlotMathiManager : MonoBehaviour
 
     IEnumerator MosalasChange()
     {
-        int mN = -1;
+        int myOnIndex = -1;
         while (true)
         {
-            mN = (mN + 1) % myMosalas1Images.Length;
+            myOnIndex = (myOnIndex + 1) % myMosalas1Images.Length;
             for (int i = 0; i < myMosalas1Images.Length; i++)
             {
-                if (mN == i)
+                if (myOnIndex == i)
                 {
                     myMosalas1Images[i].sprite = myMosalasOn;
                     myMosalas2Images[i].sprite = myMosalasOn;

@@ -6,10 +6,10 @@ public class OfferTimer : MonoBehaviour {
     public Text myTimerText;
 
     private double myOfferStart;
-    private double myT;
-    private int myH;
-    private int myM;
-    private int myS;
+    private double myTimeLeft;
+    private int myHours;
+    private int myMinutes;
+    private int mySeconds;
 
     private void OnEnable()
     {
@@ -31,12 +31,12 @@ public class OfferTimer : MonoBehaviour {
         if (!PlayerPrefs.HasKey("SpetialOfferTutorial"))
             return;
 
-        myT = 172800 - (MySlotMathiManager.myThis.MyGetTime() - myOfferStart);
-        myH = (int)(myT / 3600);
-        myM = (int)((myT % 3600) / 60);
-        myS = (int)(myT % 60);
+        myTimeLeft = 172800 - (MySlotMathiManager.myThis.MyGetTime() - myOfferStart);
+        myHours = (int)(myTimeLeft / 3600);
+        myMinutes = (int)((myTimeLeft % 3600) / 60);
+        mySeconds = (int)(myTimeLeft % 60);
 
-        myTimerText.text = myH.ToString("00") + ":" + myM.ToString("00") + ":" + myS.ToString("00");
+        myTimerText.text = myHours.ToString("00") + ":" + myMinutes.ToString("00") + ":" + mySeconds.ToString("00");
 
 
     }

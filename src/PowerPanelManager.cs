@@ -37,46 +37,46 @@ public class PowerPanelManager : MonoBehaviour {
     /// have changed while it was hidden.
     /// </summary>
     void OnEnable() {
-        int callerel = 0;
-        callerel = 0;
-        for (; callerel < myGhodratLights.Length; callerel++) {
+        int myI = 0;
+        myI = 0;
+        for (; myI < myGhodratLights.Length; myI++) {
             // Lights past the character's maximum level are hidden, and the level values are read
             // as counts, so light i is lit when the level is greater than i.
-            if (callerel < MYCharacters.myThis.myCharsInfo[MYGamerProperties.myThis.myChar].myLastGhodrat) {
-                myGhodratLights[callerel].gameObject.SetActive(true);
-                if (callerel < MYGamerProperties.myThis.myGhodrat[MYGamerProperties.myThis.myChar]) {
-                    myGhodratLights[callerel].sprite = myOnSprite;
+            if (myI < MYCharacters.myThis.myCharsInfo[MYGamerProperties.myThis.myChar].myLastGhodrat) {
+                myGhodratLights[myI].gameObject.SetActive(true);
+                if (myI < MYGamerProperties.myThis.myGhodrat[MYGamerProperties.myThis.myChar]) {
+                    myGhodratLights[myI].sprite = myOnSprite;
                 } else {
-                    myGhodratLights[callerel].sprite = myOffSprite;
+                    myGhodratLights[myI].sprite = myOffSprite;
                 }
             } else {
-                myGhodratLights[callerel].gameObject.SetActive(false);
+                myGhodratLights[myI].gameObject.SetActive(false);
             }
         }
-        callerel = 0;
-        for (; callerel < mySoratLights.Length; callerel++) {
-            if (callerel < MYCharacters.myThis.myCharsInfo[MYGamerProperties.myThis.myChar].myLastSorat) {
-                mySoratLights[callerel].gameObject.SetActive(true);
-                if (callerel < MYGamerProperties.myThis.mySpeed[MYGamerProperties.myThis.myChar]) {
-                    mySoratLights[callerel].sprite = myOnSprite;
+        myI = 0;
+        for (; myI < mySoratLights.Length; myI++) {
+            if (myI < MYCharacters.myThis.myCharsInfo[MYGamerProperties.myThis.myChar].myLastSorat) {
+                mySoratLights[myI].gameObject.SetActive(true);
+                if (myI < MYGamerProperties.myThis.mySpeed[MYGamerProperties.myThis.myChar]) {
+                    mySoratLights[myI].sprite = myOnSprite;
                 } else {
-                    mySoratLights[callerel].sprite = myOffSprite;
+                    mySoratLights[myI].sprite = myOffSprite;
                 }
             } else {
-                mySoratLights[callerel].gameObject.SetActive(false);
+                mySoratLights[myI].gameObject.SetActive(false);
             }
         }
-        callerel = 0;
-        for (; callerel < myDeghatLights.Length; callerel++) {
-            if (callerel < MYCharacters.myThis.myCharsInfo[MYGamerProperties.myThis.myChar].myLastDeghat) {
-                myDeghatLights[callerel].gameObject.SetActive(true);
-                if (callerel < MYGamerProperties.myThis.myDeghat[MYGamerProperties.myThis.myChar]) {
-                    myDeghatLights[callerel].sprite = myOnSprite;
+        myI = 0;
+        for (; myI < myDeghatLights.Length; myI++) {
+            if (myI < MYCharacters.myThis.myCharsInfo[MYGamerProperties.myThis.myChar].myLastDeghat) {
+                myDeghatLights[myI].gameObject.SetActive(true);
+                if (myI < MYGamerProperties.myThis.myDeghat[MYGamerProperties.myThis.myChar]) {
+                    myDeghatLights[myI].sprite = myOnSprite;
                 } else {
-                    myDeghatLights[callerel].sprite = myOffSprite;
+                    myDeghatLights[myI].sprite = myOffSprite;
                 }
             } else {
-                myDeghatLights[callerel].gameObject.SetActive(false);
+                myDeghatLights[myI].gameObject.SetActive(false);
             }
         }
 
@@ -170,12 +170,12 @@ public class PowerPanelManager : MonoBehaviour {
     public void MyAddPower() {
         // Same index formula as the displayed price, so the charged amount always equals the shown
         // text.
-        int shtheGheymat = myUpdateGheymat[MYCharacters.myThis.myCharsInfo[MYGamerProperties.myThis.myChar].myFirstGhodrat + MYCharacters.myThis.myCharsInfo[MYGamerProperties.myThis.myChar].myFirstSorat + MYCharacters.myThis.myCharsInfo[MYGamerProperties.myThis.myChar].myFirstDeghat + myGhodratUpShode + mySoratUpShode + myDeghatUpShode+1];
+        int myGheymat = myUpdateGheymat[MYCharacters.myThis.myCharsInfo[MYGamerProperties.myThis.myChar].myFirstGhodrat + MYCharacters.myThis.myCharsInfo[MYGamerProperties.myThis.myChar].myFirstSorat + MYCharacters.myThis.myCharsInfo[MYGamerProperties.myThis.myChar].myFirstDeghat + myGhodratUpShode + mySoratUpShode + myDeghatUpShode+1];
         // Coins are deducted before the stat is raised; if no stat can be raised, none of the
         // branches below is taken and the coins stay spent.
-        if (shtheGheymat <= MYGamerProperties.myThis.myMoney) {
-            MYGamerProperties.myThis.myMoney -= shtheGheymat;
-            UiManager.myThis.myCoinAddAmount.MyShowAmountChange(-shtheGheymat);
+        if (myGheymat <= MYGamerProperties.myThis.myMoney) {
+            MYGamerProperties.myThis.myMoney -= myGheymat;
+            UiManager.myThis.myCoinAddAmount.MyShowAmountChange(-myGheymat);
             PlayerPrefs.SetInt("UpgradeFirstChar", 1);
             if (myGhodratUpShode < myGhodratAll) {
                 //Add Ghodrat
@@ -253,11 +253,11 @@ public class PowerPanelManager : MonoBehaviour {
     /// the cloud instead of 0.
     /// </summary>
     public void MyAddPowerTut() {
-        int shtheGheymat = 0;
+        int myGheymat = 0;
         // Price is fixed at 0, so with non-negative money this branch always runs.
-        if (shtheGheymat <= MYGamerProperties.myThis.myMoney) {
-            MYGamerProperties.myThis.myMoney -= shtheGheymat;
-            UiManager.myThis.myCoinAddAmount.MyShowAmountChange(-shtheGheymat);
+        if (myGheymat <= MYGamerProperties.myThis.myMoney) {
+            MYGamerProperties.myThis.myMoney -= myGheymat;
+            UiManager.myThis.myCoinAddAmount.MyShowAmountChange(-myGheymat);
             PlayerPrefs.SetInt("UpgradeFirstChar", 1);
             if (myGhodratUpShode < myGhodratAll) {
                 //Add Ghodrat

@@ -40,12 +40,12 @@ public class ScrollSnap : MonoBehaviour, IEndDragHandler,IBeginDragHandler {
             return;
         }
 
-        for (int callerel = 0; callerel < myChildCount; callerel++) {
+        for (int myI = 0; myI < myChildCount; myI++) {
             // Item i sits at i/(count-1); the window is half that spacing, so at most one item
             // matches, and if none matches the last snap target is kept. With 5 items, items are
             // at 0, 0.25, 0.5... with a window of 0.125.
-            if (Mathf.Abs(mySR.horizontalNormalizedPosition - callerel * (1f / (myChildCount - 1f))) < (0.5f / (myChildCount - 1f))) {
-                myClosest = callerel;
+            if (Mathf.Abs(mySR.horizontalNormalizedPosition - myI * (1f / (myChildCount - 1f))) < (0.5f / (myChildCount - 1f))) {
+                myClosest = myI;
             }
         }
 

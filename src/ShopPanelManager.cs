@@ -33,12 +33,12 @@ public partial class ShopPanelManager : MonoBehaviour {
     }
 
     private void MyDisableEverything() {
-        foreach (Text callerel in myButtons) {
-            callerel.color = myNormalColor;
+        foreach (Text myButton in myButtons) {
+            myButton.color = myNormalColor;
         }
 
-        foreach (GameObject callerel in myPannels) {
-            callerel.SetActive(false);
+        foreach (GameObject myPanelGo in myPannels) {
+            myPanelGo.SetActive(false);
         }
     }
 
@@ -54,11 +54,11 @@ public partial class ShopPanelManager : MonoBehaviour {
         myPannels[myPanel].SetActive(true);
         // Reorders the tab buttons as a stack: tabs after the selected one go back first in
         // reverse, then earlier ones, then the selected one last so it draws on top.
-        for (int callerel = myButtons.Length - 1; callerel > myPanel; callerel--) {
-            myButtons[callerel].transform.parent.SetAsLastSibling();
+        for (int myI = myButtons.Length - 1; myI > myPanel; myI--) {
+            myButtons[myI].transform.parent.SetAsLastSibling();
         }
-        for (int callerel = 0; callerel < myPanel; callerel++) {
-            myButtons[callerel].transform.parent.SetAsLastSibling();
+        for (int myI = 0; myI < myPanel; myI++) {
+            myButtons[myI].transform.parent.SetAsLastSibling();
         }
         myButtons[myPanel].transform.parent.SetAsLastSibling();
         switch (myPanel) {

@@ -40,8 +40,8 @@ public class StoreManager : MonoBehaviour
     {
         _reference = this;
 
-       var StoreEvents =  new GameObject("StoreEvents").AddComponent<StoreEvents>(); StoreEvents.transform.parent = transform;
-       var CoreEvents =  new GameObject("CoreEvents").AddComponent<CoreEvents>(); CoreEvents.transform.parent = transform;
+       var storeEvents =  new GameObject("StoreEvents").AddComponent<StoreEvents>(); storeEvents.transform.parent = transform;
+       var coreEvents =  new GameObject("CoreEvents").AddComponent<CoreEvents>(); coreEvents.transform.parent = transform;
 
     }
 

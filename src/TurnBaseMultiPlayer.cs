@@ -1660,46 +1660,46 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
             myReadyToRestart = reader.ReadBoolean();
             return;
         }
-        int num = (int)reader.ReadPackedUInt32();
-        if ((num & 1) != 0)
+        int myDirtyBits = (int)reader.ReadPackedUInt32();
+        if ((myDirtyBits & 1) != 0)
         {
             myIsP1Turn = reader.ReadBoolean();
         }
-        if ((num & 2) != 0)
+        if ((myDirtyBits & 2) != 0)
         {
             myIsAllowPlay = reader.ReadBoolean();
         }
-        if ((num & 4) != 0)
+        if ((myDirtyBits & 4) != 0)
         {
             // On delta updates the player object is resolved at once, since by then it is expected
             // to be spawned on this client.
             myPlayer1 = reader.ReadGameObject();
         }
-        if ((num & 8) != 0)
+        if ((myDirtyBits & 8) != 0)
         {
             myPlayer2 = reader.ReadGameObject();
         }
-        if ((num & 16) != 0)
+        if ((myDirtyBits & 16) != 0)
         {
             myTurnTime = reader.ReadSingle();
         }
-        if ((num & 32) != 0)
+        if ((myDirtyBits & 32) != 0)
         {
             myMachTime = reader.ReadSingle();
         }
-        if ((num & 64) != 0)
+        if ((myDirtyBits & 64) != 0)
         {
             myStartedGame = reader.ReadBoolean();
         }
-        if ((num & 128) != 0)
+        if ((myDirtyBits & 128) != 0)
         {
             myEndedGame = reader.ReadBoolean();
         }
-        if ((num & 256) != 0)
+        if ((myDirtyBits & 256) != 0)
         {
             myGoToNextTurn = reader.ReadBoolean();
         }
-        if ((num & 512) != 0)
+        if ((myDirtyBits & 512) != 0)
         {
             myReadyToRestart = reader.ReadBoolean();
         }
