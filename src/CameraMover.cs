@@ -67,8 +67,7 @@ public class CameraMover : NetworkBehaviour {
 	/// </summary>
 	public override bool OnSerialize (NetworkWriter writer, bool forceAll)
 	{
-		bool wroteSyncVar = false;
-		return wroteSyncVar;
+		return false;
 	}
 	public override void OnDeserialize (NetworkReader reader, bool initialState)
 	{

@@ -62,8 +62,7 @@ public class CameraMover2 : NetworkBehaviour
     }
     public override bool OnSerialize(NetworkWriter writer, bool forceAll)
     {
-        bool wroteSyncVar = false;
-        return wroteSyncVar;
+        return false;
     }
     public override void OnDeserialize(NetworkReader reader, bool initialState)
     {

@@ -93,9 +93,9 @@ public partial class CharUIMenoManger : MonoBehaviour
 		// Field 10 is games and field 11 is wins, so losses are games minus wins.
 		myLooseText.text =(Int32.Parse(myMYNM.myOpponents[myNum].name.Split(new char[] { ':' })[10]) - Int32.Parse(myMYNM.myOpponents[myNum].name.Split(new char[] { ':' })[11])).ToString();
 		// Stats in fields 7 to 9 are divided by 10 to give slider values; 7 gives 0.7.
-		myGhodratSlider.value = (float)Int32.Parse(myMYNM.myOpponents[myNum].name.Split(new char[] { ':' })[7]+"") / 10;
-		mySoratSlider.value = (float)Int32.Parse(myMYNM.myOpponents[myNum].name.Split(new char[] { ':' })[8]+"") / 10;
-		myDeghatSlider.value = (float)Int32.Parse(myMYNM.myOpponents[myNum].name.Split(new char[] { ':' })[9]+"") / 10;
+		myGhodratSlider.value = (float)Int32.Parse(myMYNM.myOpponents[myNum].name.Split(new char[] { ':' })[7]) / 10;
+		mySoratSlider.value = (float)Int32.Parse(myMYNM.myOpponents[myNum].name.Split(new char[] { ':' })[8]) / 10;
+		myDeghatSlider.value = (float)Int32.Parse(myMYNM.myOpponents[myNum].name.Split(new char[] { ':' })[9]) / 10;
         // The price is the fee of the chosen ground, the ground of every listed opponent.
         myGheymatText.text = MYNetworkLobbyManager.myThis.mySceneGheymat[MYNetworkLobbyManager.myThis.myZaminNum] + "";
 
@@ -147,14 +147,14 @@ public partial class CharUIMenoManger : MonoBehaviour
             myTeamImage.sprite = myTeamImages[MYGamerProperties.myThis.myTeam];
 
             // The stored level starts at zero, so one is added for display.
-            myLevelText.text = ((int)MYGamerProperties.myThis.myLevel + 1) + "";
+            myLevelText.text = (MYGamerProperties.myThis.myLevel + 1) + "";
 
             // Uses the same digit packing as field 6 in MySetFrontInfo.
             myBoronzText.text = (MYGamerProperties.myThis.myCap % 10) + "";
             myNoghreText.text = ((MYGamerProperties.myThis.myCap % 100) / 10) + "";
             myGoldText.text = (MYGamerProperties.myThis.myCap / 100) + "";
 
-            myWinText.text = (int)MYGamerProperties.myThis.myNumberOfWins + "";
+            myWinText.text = MYGamerProperties.myThis.myNumberOfWins + "";
             myLooseText.text = MYGamerProperties.myThis.myNumberOfGame - MYGamerProperties.myThis.myNumberOfWins + "";
 
             myGhodratSlider.value = (float)MYGamerProperties.myThis.myGhodrat[MYGamerProperties.myThis.myChar] / 10;

@@ -64,7 +64,7 @@ public partial class CreateDust : NetworkBehaviour
 				if (!myDustParticleSystem.isPlaying)
 				{
 					myDustParticleSystem.Stop ();
-					myDustParticleTrans.transform.position = myDustPosition;
+					myDustParticleTrans.position = myDustPosition;
 					myDustParticleTrans.rotation = Quaternion.LookRotation(myHitNormal);
 					myDustParticleSystem.startSpeed = myPsPower;
 
@@ -90,7 +90,7 @@ public partial class CreateDust : NetworkBehaviour
 				GameParameter.myThis.myParticleOut.SetActive(true);
 				GetComponent<MeshRenderer>().enabled = false;
 				GameParameter.myThis.myBallRB.velocity = Vector3.zero;
-				myExplodeParticleTrans.transform.position = GameParameter.myThis.myBallTrans.position;
+				myExplodeParticleTrans.position = GameParameter.myThis.myBallTrans.position;
 				myExplodeParticleTrans.rotation = Quaternion.identity;
 				// myToop indexes myBallsMat, so it must be within that array's range.
 				myExplodePicesParticlePS.GetComponent<Renderer>().material = myBallsMat[myToop];

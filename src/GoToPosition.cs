@@ -891,8 +891,7 @@ public partial class GoToPosition : NetworkBehaviour
     /// RPCs.
     /// </summary>
     public override bool OnSerialize(NetworkWriter writer, bool forceAll) {
-        bool result = default(bool);
-        return result;
+        return false;
     }
 
     public override void OnDeserialize(NetworkReader reader, bool initialState) {

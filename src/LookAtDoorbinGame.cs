@@ -31,7 +31,6 @@ public partial class LookAtDoorbinGame : MonoBehaviour
   void FixedUpdate()
   {
     if (GameParameter.myThis == null) { return; }
-    if (GameParameter.myThis == null) { return; }
     if (myTrans == null) { return; }
     if (myCamTrans == null) { return; }
     // A figure marked myGrandpa keeps a fixed side set by myGrandpaToRight and ignores the ball.

@@ -624,7 +624,7 @@ public partial class MYCharacter2 : NetworkBehaviour {
 	}
 	[ClientRpc]
 	public void RpcMyReset(Vector3 ResetPosition) {
-		myBallRB.transform.transform.position = ResetPosition;
+		myBallRB.transform.position = ResetPosition;
 		myBallRB.velocity = Vector3.zero;
 		myBallRB.angularVelocity = Vector3.zero;
 	}

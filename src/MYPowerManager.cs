@@ -61,8 +61,7 @@ public class MYPowerManager : NetworkBehaviour
     /// </summary>
     public override bool OnSerialize(NetworkWriter writer, bool forceAll)
     {
-        bool wroteSyncVar = false;
-        return wroteSyncVar;
+        return false;
     }
 
     public override void OnDeserialize(NetworkReader reader, bool initialState)

@@ -38,7 +38,6 @@ public class PowerPanelManager : MonoBehaviour {
     /// </summary>
     void OnEnable() {
         int myI = 0;
-        myI = 0;
         for (; myI < myGhodratLights.Length; myI++) {
             // Lights past the character's maximum level are hidden, and the level values are read
             // as counts, so light i is lit when the level is greater than i.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Runtime.InteropServices;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 
@@ -307,13 +306,13 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
         {
             // The slider shows the fraction of the turn left. A myTurnTime of 5 with
             // myTimeToChangeTurn of 10 gives 0.5. The idle player's slider is forced to 0.
-            myTurnTimeSlider1.value = (float)myTurnTime / myTimeToChangeTurn;
+            myTurnTimeSlider1.value = myTurnTime / myTimeToChangeTurn;
             myTurnTimeSlider2.value = 0;
         }
         else
         {
             myTurnTimeSlider1.value = 0;
-            myTurnTimeSlider2.value = (float)myTurnTime / myTimeToChangeTurn;
+            myTurnTimeSlider2.value = myTurnTime / myTimeToChangeTurn;
         }
         
         // This formats the clock as mm:ss. For example, 125 s shows as "02:05".
@@ -954,7 +953,6 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
         {
             return myIsP1Turn;
         }
-        [param: In]
         set
         {
             SetSyncVar(value, ref myIsP1Turn, 1);
@@ -966,7 +964,6 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
         {
             return myIsAllowPlay;
         }
-        [param: In]
         set
         {
             SetSyncVar(value, ref myIsAllowPlay, 2);
@@ -983,7 +980,6 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
         {
             return myPlayer1;
         }
-        [param: In]
         set
         {
             SetSyncVarGameObject(value, ref myPlayer1, 4, ref ___myPlayer1NetId);
@@ -995,7 +991,6 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
         {
             return myPlayer2;
         }
-        [param: In]
         set
         {
             SetSyncVarGameObject(value, ref myPlayer2, 8, ref ___myPlayer2NetId);
@@ -1008,7 +1003,6 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
         {
             return myTurnTime;
         }
-        [param: In]
         set
         {
             SetSyncVar(value, ref myTurnTime, 16);
@@ -1020,7 +1014,6 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
         {
             return myMachTime;
         }
-        [param: In]
         set
         {
             SetSyncVar(value, ref myMachTime, 32);
@@ -1032,7 +1025,6 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
         {
             return myStartedGame;
         }
-        [param: In]
         set
         {
             SetSyncVar(value, ref myStartedGame, 64);
@@ -1044,7 +1036,6 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
         {
             return myEndedGame;
         }
-        [param: In]
         set
         {
             SetSyncVar(value, ref myEndedGame, 128);
@@ -1056,7 +1047,6 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
         {
             return myGoToNextTurn;
         }
-        [param: In]
         set
         {
             SetSyncVar(value, ref myGoToNextTurn, 256);
@@ -1068,7 +1058,6 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
         {
             return myReadyToRestart;
         }
-        [param: In]
         set
         {
             SetSyncVar(value, ref myReadyToRestart, 512);
@@ -1079,7 +1068,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            UnityEngine.Debug.LogError((object)"Command CmdMySetupTime called on client.");
+            UnityEngine.Debug.LogError("Command CmdMySetupTime called on client.");
         }
         else
         {
@@ -1091,7 +1080,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            UnityEngine.Debug.LogError((object)"Command CmdMyCallShowTimeUi called on client.");
+            UnityEngine.Debug.LogError("Command CmdMyCallShowTimeUi called on client.");
         }
         else
         {
@@ -1103,7 +1092,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            UnityEngine.Debug.LogError((object)"Command CmdMySetupTurn called on client.");
+            UnityEngine.Debug.LogError("Command CmdMySetupTurn called on client.");
         }
         else
         {
@@ -1115,7 +1104,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            UnityEngine.Debug.LogError((object)"Command CmdMySetVelocityToZero called on client.");
+            UnityEngine.Debug.LogError("Command CmdMySetVelocityToZero called on client.");
         }
         else
         {
@@ -1127,7 +1116,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            UnityEngine.Debug.LogError((object)"Command CmdMySetupUi called on client.");
+            UnityEngine.Debug.LogError("Command CmdMySetupUi called on client.");
         }
         else
         {
@@ -1139,7 +1128,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            UnityEngine.Debug.LogError((object)"Command CmdMyShowUi called on client.");
+            UnityEngine.Debug.LogError("Command CmdMyShowUi called on client.");
         }
         else
         {
@@ -1150,7 +1139,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            UnityEngine.Debug.LogError((object)"Command function CmdMySetupTime called on server.");
+            UnityEngine.Debug.LogError("Command function CmdMySetupTime called on server.");
         }
         else
         {
@@ -1176,7 +1165,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            UnityEngine.Debug.LogError((object)"Command function CmdMyCallShowTimeUi called on server.");
+            UnityEngine.Debug.LogError("Command function CmdMyCallShowTimeUi called on server.");
         }
         else
         {
@@ -1198,7 +1187,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            UnityEngine.Debug.LogError((object)"Command function CmdMySetupTurn called on server.");
+            UnityEngine.Debug.LogError("Command function CmdMySetupTurn called on server.");
         }
         else
         {
@@ -1220,7 +1209,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            UnityEngine.Debug.LogError((object)"Command function CmdMySetVelocityToZero called on server.");
+            UnityEngine.Debug.LogError("Command function CmdMySetVelocityToZero called on server.");
         }
         else
         {
@@ -1242,7 +1231,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            UnityEngine.Debug.LogError((object)"Command function CmdMySetupUi called on server.");
+            UnityEngine.Debug.LogError("Command function CmdMySetupUi called on server.");
         }
         else
         {
@@ -1264,7 +1253,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            UnityEngine.Debug.LogError((object)"Command function CmdMyShowUi called on server.");
+            UnityEngine.Debug.LogError("Command function CmdMyShowUi called on server.");
         }
         else
         {
@@ -1287,7 +1276,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            UnityEngine.Debug.LogError((object)"RPC RpcMyShowTimeUi called on server.");
+            UnityEngine.Debug.LogError("RPC RpcMyShowTimeUi called on server.");
         }
         else
         {
@@ -1299,7 +1288,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            UnityEngine.Debug.LogError((object)"RPC RpcMySetPlayers called on server.");
+            UnityEngine.Debug.LogError("RPC RpcMySetPlayers called on server.");
         }
         else
         {
@@ -1311,7 +1300,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            UnityEngine.Debug.LogError((object)"RPC RpcMyHideStartWaitingPanel called on server.");
+            UnityEngine.Debug.LogError("RPC RpcMyHideStartWaitingPanel called on server.");
         }
         else
         {
@@ -1323,7 +1312,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            UnityEngine.Debug.LogError((object)"RPC RpcMyHideBuyPanel called on server.");
+            UnityEngine.Debug.LogError("RPC RpcMyHideBuyPanel called on server.");
         }
         else
         {
@@ -1335,7 +1324,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            UnityEngine.Debug.LogError((object)"RPC RpcMySetVelocityToZero called on server.");
+            UnityEngine.Debug.LogError("RPC RpcMySetVelocityToZero called on server.");
         }
         else
         {
@@ -1347,7 +1336,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            UnityEngine.Debug.LogError((object)"RPC RpcMyShowUiDelay called on server.");
+            UnityEngine.Debug.LogError("RPC RpcMyShowUiDelay called on server.");
         }
         else
         {
@@ -1359,7 +1348,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkClient.active)
         {
-            UnityEngine.Debug.LogError((object)"RPC RpcMyReStartGame called on server.");
+            UnityEngine.Debug.LogError("RPC RpcMyReStartGame called on server.");
         }
         else
         {
@@ -1370,7 +1359,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            UnityEngine.Debug.LogError((object)"RPC Function RpcMyShowTimeUi called on client.");
+            UnityEngine.Debug.LogError("RPC Function RpcMyShowTimeUi called on client.");
         }
         else
         {
@@ -1387,7 +1376,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            UnityEngine.Debug.LogError((object)"RPC Function RpcMySetPlayers called on client.");
+            UnityEngine.Debug.LogError("RPC Function RpcMySetPlayers called on client.");
         }
         else
         {
@@ -1404,7 +1393,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            UnityEngine.Debug.LogError((object)"RPC Function RpcMyHideStartWaitingPanel called on client.");
+            UnityEngine.Debug.LogError("RPC Function RpcMyHideStartWaitingPanel called on client.");
         }
         else
         {
@@ -1421,7 +1410,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            UnityEngine.Debug.LogError((object)"RPC Function RpcMyHideBuyPanel called on client.");
+            UnityEngine.Debug.LogError("RPC Function RpcMyHideBuyPanel called on client.");
         }
         else
         {
@@ -1438,7 +1427,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            UnityEngine.Debug.LogError((object)"RPC Function RpcMySetVelocityToZero called on client.");
+            UnityEngine.Debug.LogError("RPC Function RpcMySetVelocityToZero called on client.");
         }
         else
         {
@@ -1455,7 +1444,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            UnityEngine.Debug.LogError((object)"RPC Function RpcMyShowUiDelay called on client.");
+            UnityEngine.Debug.LogError("RPC Function RpcMyShowUiDelay called on client.");
         }
         else
         {
@@ -1472,7 +1461,7 @@ public partial class TurnBaseMultiPlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            UnityEngine.Debug.LogError((object)"RPC Function RpcMyReStartGame called on client.");
+            UnityEngine.Debug.LogError("RPC Function RpcMyReStartGame called on client.");
         }
         else
         {
