@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 26 (a match against the computer), 27 (power-ups), 28 (after the shot) and 33 (cameras and figures).
+// A match against the computer, the power-ups, what comes after the shot, and the cameras and figures.
 public class MatchTests : GameTest
 {
     public MatchTests() { UnityEngine.Random.InitState(7); }
