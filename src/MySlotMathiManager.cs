@@ -48,9 +48,9 @@ public partial class MySlotMathiManager : MonoBehaviour
     public AudioClip myStopSpiningAC;
     public AudioClip myStartSpiningAC;
 
-    int myH;
-    int myM;
-    int myS;
+    int myHours;
+    int myMinutes;
+    int mySeconds;
     public int myTimeToSpin = 7200;
 
     void Awake()
@@ -68,20 +68,20 @@ public partial class MySlotMathiManager : MonoBehaviour
             MyClickOnKeepButton(0);
             return;
         }
-        int myTL = myTimeToSpin - MyHowMuchSecondLeft();
-        if (myTL > 0)
+        int myTimeLeft = myTimeToSpin - MyHowMuchSecondLeft();
+        if (myTimeLeft > 0)
         {
-            myH = Mathf.FloorToInt(myTL / 3600);
-            myM = Mathf.FloorToInt(((myTL % 3600) / 60));
-            myS = Mathf.FloorToInt((myTL % 60));
+            myHours = Mathf.FloorToInt(myTimeLeft / 3600);
+            myMinutes = Mathf.FloorToInt(((myTimeLeft % 3600) / 60));
+            mySeconds = Mathf.FloorToInt((myTimeLeft % 60));
 
-            myTimeLeftText.text = myH + " : " + myM + " : " + myS;
+            myTimeLeftText.text = myHours + " : " + myMinutes + " : " + mySeconds;
 
             if (mySlotPanel)
             {
-                myHoursText.text = myH.ToString();
-                myMinetsText.text = myM.ToString();
-                mySecondsText.text = myS.ToString();
+                myHoursText.text = myHours.ToString();
+                myMinetsText.text = myMinutes.ToString();
+                mySecondsText.text = mySeconds.ToString();
             }
         }
         else
